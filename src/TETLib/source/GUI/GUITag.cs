@@ -1,0 +1,60 @@
+using System;
+using System.Windows.Forms;
+using std;
+
+namespace TET
+{
+	internal class GUIVector : Control
+	{
+		private unsafe GiVector* m_dimension;
+
+		private unsafe FdVector* m_deleteButtons;
+
+		private Button m_addButton;
+
+		private int m_size;
+
+		private int m_xOffSet;
+
+		private bool m_isExpandable;
+
+		private Panel m_panel;
+
+		private unsafe GUITag* m_parent;
+
+		public void SetPanel(Panel panel)
+		{
+			this.m_panel = panel;
+		}
+
+		public unsafe void SetParent(GUITag* parent)
+		{
+			this.m_parent = parent;
+		}
+
+		public unsafe GiVector* GetVectors()
+		{
+			return this.m_dimension;
+		}
+
+		public unsafe FdVector* GetButtons()
+		{
+			return this.m_deleteButtons;
+		}
+
+		public int GetSize()
+		{
+			return this.m_size;
+		}
+
+		public bool IsExpandable()
+		{
+			return this.m_isExpandable;
+		}
+
+		public unsafe void Modification(object sender, EventArgs e)
+		{
+			Module1.GetDataManager()->DirtyProject(true);
+		}
+	}
+}

@@ -1,0 +1,1068 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+internal partial class Module1
+{
+    internal static unsafe void ResetBuffer(NativeTagList* list)
+    {
+        uint first = (uint)(*(int*)((IntPtr)list + 4));
+        if (first != 0U)
+        {
+            bja((void*)first);
+        }
+        *(int*)((IntPtr)list + 4) = 0;
+        *(int*)((IntPtr)list + 8) = 0;
+        *(int*)((IntPtr)list + 12) = 0;
+    }
+
+    internal static unsafe void DestroyList(NativeDataRecord* record)
+    {
+        DestroyElements(record);
+    }
+
+    internal static unsafe Jet.PString* ElementAt(NativeDataRecord* record, uint position)
+    {
+        uint first = (uint)(*(int*)((IntPtr)record + 4));
+        if (first == 0U || position >= (uint)(*(int*)((IntPtr)record + 8) - (int)first >> 2))
+        {
+            _invalid_parameter_noinfo();
+        }
+        return (Jet.PString*)((int)(position * 4U) + *(int*)((IntPtr)record + 4));
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool AllocateBuffer(NativeTagList* list, uint capacity)
+    {
+        *(int*)((IntPtr)list + 4) = 0;
+        *(int*)((IntPtr)list + 8) = 0;
+        *(int*)((IntPtr)list + 12) = 0;
+        if (capacity == 0U)
+        {
+            return false;
+        }
+        if (capacity > 1073741823U)
+        {
+            amf();
+        }
+        TETLib.Tag** storage = amg((std.ah*)list, capacity);
+        *(int*)((IntPtr)list + 4) = (int)storage;
+        *(int*)((IntPtr)list + 8) = (int)storage;
+        *(int*)((IntPtr)list + 12) = (int)capacity * 4 + (int)storage;
+        return true;
+    }
+
+    internal static unsafe void FreeBuffer(NativeTagList* list)
+    {
+        uint first = (uint)(*(int*)((IntPtr)list + 4));
+        if (first != 0U)
+        {
+            bja((void*)first);
+        }
+        *(int*)((IntPtr)list + 4) = 0;
+        *(int*)((IntPtr)list + 8) = 0;
+        *(int*)((IntPtr)list + 12) = 0;
+    }
+
+    internal static unsafe uint GetElementCount(NativeDataRecord* record)
+    {
+        uint first = (uint)(*(int*)((IntPtr)record + 4));
+        int count;
+        if (first == 0U)
+        {
+            count = 0;
+        }
+        else
+        {
+            count = *(int*)((IntPtr)record + 8) - (int)first >> 2;
+        }
+        return (uint)count;
+    }
+
+    internal static unsafe void DestroyElements(NativeDataRecord* record)
+    {
+        uint first = (uint)(*(int*)((IntPtr)record + 4));
+        if (first != 0U)
+        {
+            Jet.PString* last = (Jet.PString*)(*(int*)((IntPtr)record + 8));
+            Jet.PString* current = (Jet.PString*)first;
+            if (current != last)
+            {
+                do
+                {
+                    uint handle = (uint)(*(int*)current);
+                    if (handle != 0U && *(int*)ahs != 0)
+                    {
+                        biz(*(int*)ahs, handle);
+                    }
+                    current = (Jet.PString*)((IntPtr)current + 4);
+                }
+                while (current != last);
+            }
+            Jet.PString* storage = (Jet.PString*)(*(int*)((IntPtr)record + 4));
+            if (storage != null)
+            {
+                bja((void*)storage);
+            }
+        }
+        *(int*)((IntPtr)record + 4) = 0;
+        *(int*)((IntPtr)record + 8) = 0;
+        *(int*)((IntPtr)record + 12) = 0;
+    }
+
+    internal static unsafe void DestroyRange(NativeDataRecord* record, Jet.PString* first, Jet.PString* last)
+    {
+        Jet.PString* current = first;
+        if (first != last)
+        {
+            do
+            {
+                uint handle = (uint)(*(int*)current);
+                if (handle != 0U && *(int*)ahs != 0)
+                {
+                    biz(*(int*)ahs, handle);
+                }
+                current = (Jet.PString*)((IntPtr)current + 4);
+            } while (current != last);
+        }
+    }
+
+    internal static unsafe void ReleaseVector(AvBuffer* buffer)
+    {
+        uint first = (uint)(*(int*)((IntPtr)buffer + 4));
+        if (first != 0U)
+        {
+            bja((void*)first);
+        }
+        *(int*)((IntPtr)buffer + 4) = 0;
+        *(int*)((IntPtr)buffer + 8) = 0;
+        *(int*)((IntPtr)buffer + 12) = 0;
+    }
+
+    internal static unsafe void ReleaseNodes(ContainerVector* vector)
+    {
+        uint first = (uint)(*(int*)((IntPtr)vector + 4));
+        if (first != 0U)
+        {
+            bja((void*)first);
+        }
+        *(int*)((IntPtr)vector + 4) = 0;
+        *(int*)((IntPtr)vector + 8) = 0;
+        *(int*)((IntPtr)vector + 12) = 0;
+    }
+
+    internal static unsafe void DeallocatePointer(PStringSlot* slot, Jet.PString* pointer)
+    {
+        uint handle = (uint)(*(int*)pointer);
+        if (handle != 0U && *(int*)ahs != 0)
+        {
+            biz(*(int*)ahs, handle);
+        }
+    }
+
+    internal static unsafe sbyte* GetErrorMessage(std.logic_error* error)
+    {
+        return biu((std.bt*)((IntPtr)error + 12));
+    }
+
+    internal static unsafe void* AllocateMemory(uint size)
+    {
+        return bit(size);
+    }
+
+    internal static unsafe sbyte* GetDataPointer(Jet.PString* str)
+    {
+        uint node = (uint)(*(int*)str);
+        uint result = 0U;
+        if (node != 0U)
+        {
+            result = node + 24U;
+        }
+        return (sbyte*)result;
+    }
+
+    internal static unsafe Jet.PString* ResetHandle(Jet.PString* str)
+    {
+        *(int*)str = 0;
+        return str;
+    }
+
+    internal static unsafe void ReleaseHandle(Jet.PString* str)
+    {
+        uint node = (uint)(*(int*)str);
+        if (node != 0U && *(int*)ahs != 0)
+        {
+            biz(*(int*)ahs, node);
+        }
+    }
+
+    internal static unsafe sbyte* GetDataAddress(Jet.PString* str)
+    {
+        uint node = (uint)(*(int*)str);
+        uint result = 0U;
+        if (node != 0U)
+        {
+            result = node + 24U;
+        }
+        return (sbyte*)result;
+    }
+
+    internal static unsafe void @delete(void* memory)
+    {
+        if (memory != null)
+        {
+            bja(memory);
+        }
+    }
+
+    internal static unsafe Jet.PString* AssignFromString(Jet.PString* str, sbyte* newString)
+    {
+        *(int*)str = (int)bjc(*(int*)ahs, (byte*)newString);
+        return str;
+    }
+
+    internal static unsafe Jet.PString* AssignShared(Jet.PString* str, Jet.PString* otherString)
+    {
+        uint current = (uint)(*(int*)str);
+        if (current != 0U)
+        {
+            biz(*(int*)ahs, current);
+        }
+        Jet.PStringCache.Node* node = (Jet.PStringCache.Node*)(*(int*)otherString);
+        Jet.PStringCache* cache = (Jet.PStringCache*)(*(int*)ahs);
+        if (node != null)
+        {
+            bjd(cache);
+            *(int*)((IntPtr)node + 16) += 1;
+            *(int*)((IntPtr)cache + 4) += 1;
+            bje(cache);
+        }
+        *(int*)str = (int)node;
+        return str;
+    }
+
+    [SpecialName]
+    internal static unsafe Jet.PString* CopyReference(Jet.PString* str, Jet.PString* otherString)
+    {
+        Jet.PStringCache.Node* node = (Jet.PStringCache.Node*)(*(int*)otherString);
+        Jet.PStringCache* cache = (Jet.PStringCache*)(*(int*)ahs);
+        if (node != null)
+        {
+            bjd(cache);
+            *(int*)((IntPtr)node + 16) += 1;
+            *(int*)((IntPtr)cache + 4) += 1;
+            bje(cache);
+        }
+        *(int*)str = (int)node;
+        return str;
+    }
+
+    internal static unsafe int MessageBox(HWND__* hWnd, sbyte* lpText, sbyte* lpCaption, uint uType)
+    {
+        return MessageBoxA(hWnd, lpText, lpCaption, uType);
+    }
+
+    internal static unsafe void ProcessGeometry(TrainzGeometryBaseResource* resource, Jet.Particle* dest)
+    {
+    }
+
+    internal static unsafe Jet.Particle* GetGeometryParticle(TrainzGeometryBaseResource* resource)
+    {
+        return null;
+    }
+
+    internal static unsafe TrainzIndexedMeshDefinition* GetMeshDefinition(TrainzIndexedMeshResource* resource)
+    {
+        return (TrainzIndexedMeshDefinition*)(*(int*)((IntPtr)resource + 108));
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe void ReleaseObjectHandle(ae* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Free();
+        *(int*)slot = 0;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool AreStringsEqual(std.am* comparer, Jet.PString* left, Jet.PString* right)
+    {
+        return bkz(left, right);
+    }
+
+    internal static unsafe NativeNoOpValue* Identity(NativeNoOpValue* value)
+    {
+        return value;
+    }
+
+    internal static unsafe std.ee* ResetPointer(std.ee* pointer)
+    {
+        *(int*)pointer = 0;
+        return pointer;
+    }
+
+    [SpecialName]
+    internal static unsafe NativeNoOpValue* CopyAssign(NativeNoOpValue* value, NativeNoOpValue* other)
+    {
+        return value;
+    }
+
+    internal static unsafe void DeallocateNode(std.ef* allocator, std.ec._Node* node, uint count)
+    {
+        if (node != null)
+        {
+            bja((void*)node);
+        }
+    }
+
+    internal static unsafe void ReleaseNodeReference(std.eg* allocator, std.ec._Node** node)
+    {
+    }
+
+    internal static unsafe uint GetMaxSize(NativeNoOpValue* value)
+    {
+        return 536870911U;
+    }
+
+    internal static unsafe void DestroyNode(std.ef* allocator, std.ec._Node* node)
+    {
+        bky(node, 0U);
+    }
+
+    internal static unsafe void AssignNodePointer(std.eg* allocator, std.ec._Node** node, std.ec._Node** value)
+    {
+        if (node != null)
+        {
+            *(int*)node = *(int*)value;
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool AreHandlesEqual(Jet.PString* str, Jet.PString* otherString)
+    {
+        return *(int*)str == *(int*)otherString;
+    }
+
+    internal static unsafe void CopyElementList(TET.GUIErrorHandler* handler, std.en* elementList)
+    {
+        CopyListElements((std.en*)((IntPtr)handler + 8), elementList);
+    }
+
+    internal static unsafe void SetShowMessage(TET.GUIErrorHandler* handler, [MarshalAs(UnmanagedType.U1)] bool showMessage)
+    {
+        *(bool*)((IntPtr)handler + 4) = showMessage;
+    }
+
+    internal static unsafe void ReleaseEoHandle(TET.eo* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Free();
+        *(int*)slot = 0;
+    }
+
+    internal static unsafe IteratorPairAlt* BeginIterator(NativeTagList* list, IteratorPairAlt* iterator)
+    {
+        TETLib.Tag** first = (TETLib.Tag**)(*(int*)((IntPtr)list + 4));
+        *(int*)iterator = 0;
+        if ((uint)first > (uint)(*(int*)((IntPtr)list + 8)))
+        {
+            _invalid_parameter_noinfo();
+        }
+        *(int*)iterator = (int)list;
+        *(int*)((IntPtr)iterator + 4) = (int)first;
+        return iterator;
+    }
+
+    internal static unsafe IteratorPairAlt* EndIterator(NativeTagList* list, IteratorPairAlt* iterator)
+    {
+        TETLib.Tag** last = (TETLib.Tag**)(*(int*)((IntPtr)list + 8));
+        *(int*)iterator = 0;
+        if ((uint)(*(int*)((IntPtr)list + 4)) > (uint)last)
+        {
+            _invalid_parameter_noinfo();
+        }
+        *(int*)iterator = (int)list;
+        *(int*)((IntPtr)iterator + 4) = (int)last;
+        return iterator;
+    }
+
+    internal static unsafe uint GetTagCount(NativeTagList* list)
+    {
+        uint first = (uint)(*(int*)((IntPtr)list + 4));
+        int count;
+        if (first == 0U)
+        {
+            count = 0;
+        }
+        else
+        {
+            count = *(int*)((IntPtr)list + 8) - (int)first >> 2;
+        }
+        return (uint)count;
+    }
+
+    internal static unsafe TETLib.Tag** GetTagAt(NativeTagList* list, uint position)
+    {
+        uint first = (uint)(*(int*)((IntPtr)list + 4));
+        if (first == 0U || position >= (uint)(*(int*)((IntPtr)list + 8) - (int)first >> 2))
+        {
+            _invalid_parameter_noinfo();
+        }
+        return (TETLib.Tag**)((int)(position * 4U) + *(int*)((IntPtr)list + 4));
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe void ReleaseAfHandle(af* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Free();
+        *(int*)slot = 0;
+    }
+
+    internal static unsafe NativeSubPossibilityList* CopyContainer(NativeSubPossibilityList* target, NativeSubPossibilityList* source)
+    {
+        if (target != source)
+        {
+            uint sourceFirst = (uint)(*(int*)((IntPtr)source + 4));
+            int sourceLast = 0;
+            int count = 0;
+            if (sourceFirst != 0U)
+            {
+                sourceLast = *(int*)((IntPtr)source + 8);
+                count = (sourceLast - (int)sourceFirst) >> 2;
+            }
+            if (count == 0)
+            {
+                apl(target);
+                return target;
+            }
+            uint first = (uint)(*(int*)((IntPtr)target + 4));
+            int size;
+            if (first == 0U)
+            {
+                size = 0;
+            }
+            else
+            {
+                size = *(int*)((IntPtr)target + 8) - (int)first >> 2;
+            }
+            if ((uint)count <= (uint)size)
+            {
+                TagContainer* newLast = CopyContainerRange((TagContainer*)sourceFirst, (TagContainer*)sourceLast, (TagContainer*)first);
+                TagContainer* oldLast = (TagContainer*)(*(int*)((IntPtr)target + 8));
+                TagContainer* current = newLast;
+                if (current != oldLast)
+                {
+                    do
+                    {
+                        bme(current, 0U);
+                        current = (TagContainer*)((IntPtr)current + 4);
+                    }
+                    while (current != oldLast);
+                }
+                uint copiedFirst = (uint)(*(int*)((IntPtr)source + 4));
+                int copiedCount;
+                if (copiedFirst == 0U)
+                {
+                    copiedCount = 0;
+                }
+                else
+                {
+                    copiedCount = *(int*)((IntPtr)source + 8) - (int)copiedFirst >> 2;
+                }
+                *(int*)((IntPtr)target + 8) = copiedCount * 4 + *(int*)((IntPtr)target + 4);
+                return target;
+            }
+            int capacity;
+            if (first == 0U)
+            {
+                capacity = 0;
+            }
+            else
+            {
+                capacity = *(int*)((IntPtr)target + 12) - (int)first >> 2;
+            }
+            if ((uint)count <= (uint)capacity)
+            {
+                TagContainer* middle = (TagContainer*)(GetContainerCount(target) * 4U + sourceFirst);
+                CopyContainerRange((TagContainer*)sourceFirst, middle, (TagContainer*)first);
+                *(int*)((IntPtr)target + 8) = (int)apz(target, middle, (TagContainer*)(*(int*)((IntPtr)source + 8)), (TagContainer*)(*(int*)((IntPtr)target + 8)));
+                return target;
+            }
+            if (first != 0U)
+            {
+                TagContainer* last = (TagContainer*)(*(int*)((IntPtr)target + 8));
+                TagContainer* current = (TagContainer*)first;
+                if (current != last)
+                {
+                    do
+                    {
+                        bme(current, 0U);
+                        current = (TagContainer*)((IntPtr)current + 4);
+                    }
+                    while (current != last);
+                }
+                TagContainer* storage = (TagContainer*)(*(int*)((IntPtr)target + 4));
+                if (storage != null)
+                {
+                    bja((void*)storage);
+                }
+            }
+            if (AllocateContainer(target, GetContainerCount(source)))
+            {
+                *(int*)((IntPtr)target + 8) = (int)apz(target, (TagContainer*)(*(int*)((IntPtr)source + 4)), (TagContainer*)(*(int*)((IntPtr)source + 8)), (TagContainer*)(*(int*)((IntPtr)target + 4)));
+            }
+        }
+        return target;
+    }
+
+    internal static unsafe uint GetContainerCount(NativeSubPossibilityList* list)
+    {
+        uint first = (uint)(*(int*)((IntPtr)list + 4));
+        int count;
+        if (first == 0U)
+        {
+            count = 0;
+        }
+        else
+        {
+            count = *(int*)((IntPtr)list + 8) - (int)first >> 2;
+        }
+        return (uint)count;
+    }
+
+    internal static unsafe TagContainer* GetContainerAt(NativeSubPossibilityList* list, uint position)
+    {
+        uint first = (uint)(*(int*)((IntPtr)list + 4));
+        if (first == 0U || position >= (uint)(*(int*)((IntPtr)list + 8) - (int)first >> 2))
+        {
+            _invalid_parameter_noinfo();
+        }
+        return (TagContainer*)((int)(position * 4U) + *(int*)((IntPtr)list + 4));
+    }
+
+    internal static unsafe uint GetVectorSize(AvBuffer* buffer)
+    {
+        uint first = (uint)(*(int*)((IntPtr)buffer + 4));
+        int count;
+        if (first == 0U)
+        {
+            count = 0;
+        }
+        else
+        {
+            count = *(int*)((IntPtr)buffer + 8) - (int)first >> 2;
+        }
+        return (uint)count;
+    }
+
+    internal static unsafe GcHandleSlot* AllocateTreeViewHandle(GcHandleSlot* slot, TreeView t)
+    {
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(t);
+        *(int*)slot = (int)pointer.ToPointer();
+        return slot;
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe void ReleaseElHandle(GcHandleSlot* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Free();
+        *(int*)slot = 0;
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe void ReleaseEmHandle(PanelHandleSlot* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Free();
+        *(int*)slot = 0;
+    }
+
+    internal static unsafe Panel GetPanelTarget(PanelHandleSlot* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        return (Panel)gcHandle.Target;
+    }
+
+    internal static unsafe std.en* CopyListElements(std.en* target, std.en* source)
+    {
+        if (target != source)
+        {
+            uint sourceFirst = (uint)(*(int*)((IntPtr)source + 4));
+            int sourceLast = 0;
+            int count = 0;
+            if (sourceFirst != 0U)
+            {
+                sourceLast = *(int*)((IntPtr)source + 8);
+                count = (sourceLast - (int)sourceFirst) >> 2;
+            }
+            if (count == 0)
+            {
+                apo(target);
+                return target;
+            }
+            uint first = (uint)(*(int*)((IntPtr)target + 4));
+            int size;
+            if (first == 0U)
+            {
+                size = 0;
+            }
+            else
+            {
+                size = *(int*)((IntPtr)target + 8) - (int)first >> 2;
+            }
+            if ((uint)count <= (uint)size)
+            {
+                CopyElementRange((TETLib.ListElement**)sourceFirst, (TETLib.ListElement**)sourceLast, (TETLib.ListElement**)first);
+                uint copiedFirst = (uint)(*(int*)((IntPtr)source + 4));
+                int copiedCount;
+                if (copiedFirst == 0U)
+                {
+                    copiedCount = 0;
+                }
+                else
+                {
+                    copiedCount = *(int*)((IntPtr)source + 8) - (int)copiedFirst >> 2;
+                }
+                *(int*)((IntPtr)target + 8) = copiedCount * 4 + *(int*)((IntPtr)target + 4);
+                return target;
+            }
+            int capacity;
+            if (first == 0U)
+            {
+                capacity = 0;
+            }
+            else
+            {
+                capacity = *(int*)((IntPtr)target + 12) - (int)first >> 2;
+            }
+            if ((uint)count <= (uint)capacity)
+            {
+                TETLib.ListElement** middle = (TETLib.ListElement**)(GetListCount(target) * 4U + sourceFirst);
+                CopyElementRange((TETLib.ListElement**)sourceFirst, middle, (TETLib.ListElement**)first);
+                *(int*)((IntPtr)target + 8) = (int)MoveElementRange(target, middle, (TETLib.ListElement**)(*(int*)((IntPtr)source + 8)), (TETLib.ListElement**)(*(int*)((IntPtr)target + 8)));
+                return target;
+            }
+            if (first != 0U)
+            {
+                bja((void*)first);
+            }
+            if (AllocateList(target, GetListCount(source)))
+            {
+                *(int*)((IntPtr)target + 8) = (int)MoveElementRange(target, (TETLib.ListElement**)(*(int*)((IntPtr)source + 4)), (TETLib.ListElement**)(*(int*)((IntPtr)source + 8)), (TETLib.ListElement**)(*(int*)((IntPtr)target + 4)));
+            }
+        }
+        return target;
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe void ReleaseEqHandle(eq* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Free();
+        *(int*)slot = 0;
+    }
+
+    internal static unsafe IteratorPairAlt* ResetIterator(IteratorPairAlt* iterator)
+    {
+        *(int*)iterator = 0;
+        *(int*)((IntPtr)iterator + 4) = 0;
+        return iterator;
+    }
+
+    internal static unsafe TET.GUIContainer* GetContainerPointer(Jet.er* reference)
+    {
+        return (TET.GUIContainer*)(*(int*)reference);
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe void ReleaseEsHandle(es* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Free();
+        *(int*)slot = 0;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool AllocateContainer(NativeSubPossibilityList* list, uint capacity)
+    {
+        *(int*)((IntPtr)list + 4) = 0;
+        *(int*)((IntPtr)list + 8) = 0;
+        *(int*)((IntPtr)list + 12) = 0;
+        if (capacity == 0U)
+        {
+            return false;
+        }
+        if (capacity > 1073741823U)
+        {
+            apr();
+        }
+        TagContainer* storage = aps((NativeNoOpRecord*)list, capacity);
+        *(int*)((IntPtr)list + 4) = (int)storage;
+        *(int*)((IntPtr)list + 8) = (int)storage;
+        *(int*)((IntPtr)list + 12) = (int)capacity * 4 + (int)storage;
+        return true;
+    }
+
+    internal static unsafe uint GetListCount(std.en* list)
+    {
+        uint first = (uint)(*(int*)((IntPtr)list + 4));
+        int count;
+        if (first == 0U)
+        {
+            count = 0;
+        }
+        else
+        {
+            count = *(int*)((IntPtr)list + 8) - (int)first >> 2;
+        }
+        return (uint)count;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool AllocateList(std.en* list, uint capacity)
+    {
+        *(int*)((IntPtr)list + 4) = 0;
+        *(int*)((IntPtr)list + 8) = 0;
+        *(int*)((IntPtr)list + 12) = 0;
+        if (capacity == 0U)
+        {
+            return false;
+        }
+        if (capacity > 1073741823U)
+        {
+            apu();
+        }
+        TETLib.ListElement** storage = apv((NativeNoOpBlob*)list, capacity);
+        *(int*)((IntPtr)list + 4) = (int)storage;
+        *(int*)((IntPtr)list + 8) = (int)storage;
+        *(int*)((IntPtr)list + 12) = (int)capacity * 4 + (int)storage;
+        return true;
+    }
+
+    internal static unsafe Jet.er* SetContainerPointer(Jet.er* reference, TETLib.Container* from)
+    {
+        *(int*)reference = (int)from;
+        return reference;
+    }
+
+    internal static unsafe TETLib.Tag** CopyTagRange(TETLib.Tag** first, TETLib.Tag** last, TETLib.Tag** dest)
+    {
+        int count = ((int)last - (int)first) >> 2;
+        int byteCount = count * 4;
+        TETLib.Tag** result = (TETLib.Tag**)(byteCount + (int)dest);
+        if (count > 0)
+        {
+            memmove_s((void*)dest, (uint)byteCount, (void*)first, (uint)byteCount);
+        }
+        return result;
+    }
+
+    internal static unsafe TagContainer* CopyContainerRange(TagContainer* first, TagContainer* last, TagContainer* dest)
+    {
+        TagContainer* result = (TagContainer*)((((int)last - (int)first) >> 2) * 4 + (int)dest);
+        TagContainer* current = first;
+        if (first != last)
+        {
+            int offset = (int)dest - (int)first;
+            do
+            {
+                bmy((TagContainer*)(offset + (int)current), current);
+                current = (TagContainer*)((IntPtr)current + 4);
+            }
+            while (current != last);
+        }
+        return result;
+    }
+
+    internal static unsafe TETLib.ListElement** CopyElementRange(TETLib.ListElement** first, TETLib.ListElement** last, TETLib.ListElement** dest)
+    {
+        int count = ((int)last - (int)first) >> 2;
+        int byteCount = count * 4;
+        TETLib.ListElement** result = (TETLib.ListElement**)(byteCount + (int)dest);
+        if (count > 0)
+        {
+            memmove_s((void*)dest, (uint)byteCount, (void*)first, (uint)byteCount);
+        }
+        return result;
+    }
+
+    internal static unsafe TETLib.ListElement** MoveElementRange(std.en* list, TETLib.ListElement** first, TETLib.ListElement** last, TETLib.ListElement** dest)
+    {
+        uint count = (uint)(((int)last - (int)first) >> 2);
+        int byteCount = (int)count * 4;
+        TETLib.ListElement** result = (TETLib.ListElement**)(byteCount + (int)dest);
+        if (count > 0U)
+        {
+            memmove_s((void*)dest, (uint)byteCount, (void*)first, (uint)byteCount);
+        }
+        return result;
+    }
+
+    internal static unsafe void InternString(Jet.PString* str)
+    {
+        *(int*)str = (int)bmr(*(int*)ahs, *(int*)str);
+    }
+
+    internal static unsafe TET.WindowStats* GetWindowStats(TET.GUIDataManager* manager)
+    {
+        return (TET.WindowStats*)((IntPtr)manager + 300);
+    }
+
+    internal static unsafe FloatVector* GetSelectionList(TET.GUIDataManager* manager)
+    {
+        return (FloatVector*)((IntPtr)manager + 284);
+    }
+
+    internal static unsafe void SetInputBox(TET.GUIDataManager* manager, TET.InputBox inputBox)
+    {
+        IntPtr pointer = new IntPtr(*(int*)((IntPtr)manager + 280));
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Target = inputBox;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool AreTagsEqual(TETLib.Tag* tag1, TETLib.Tag* tag2)
+    {
+        return bkz((Jet.PString*)((IntPtr)tag1 + 4), (Jet.PString*)((IntPtr)tag2 + 4));
+    }
+
+    internal static unsafe TagContainer* GetContainerAtIndex(NativeSubPossibilityList* list, uint position)
+    {
+        uint first = (uint)(*(int*)((IntPtr)list + 4));
+        if (first == 0U || position >= (uint)(*(int*)((IntPtr)list + 8) - (int)first >> 2))
+        {
+            _invalid_parameter_noinfo();
+        }
+        return (TagContainer*)((int)(position * 4U) + *(int*)((IntPtr)list + 4));
+    }
+
+    internal static unsafe uint GetAttachmentPointCount(std.fb* points)
+    {
+        uint first = (uint)(*(int*)((IntPtr)points + 4));
+        int result;
+        if (first == 0U)
+        {
+            result = 0;
+        }
+        else
+        {
+            result = (*(int*)((IntPtr)points + 8) - (int)first) / 52;
+        }
+        return (uint)result;
+    }
+
+    internal static unsafe TrainzIndexedMeshDefinition.GenericAttachmentPoint* GetAttachmentPointAt(std.fb* points, uint position)
+    {
+        uint first = (uint)(*(int*)((IntPtr)points + 4));
+        if (first == 0U || position >= (uint)((*(int*)((IntPtr)points + 8) - (int)first) / 52))
+        {
+            _invalid_parameter_noinfo();
+        }
+        return (TrainzIndexedMeshDefinition.GenericAttachmentPoint*)((int)(position * 52U) + *(int*)((IntPtr)points + 4));
+    }
+
+    internal static unsafe NativeTagList* CopyTagVector(NativeTagList* target, NativeTagList* source)
+    {
+        if (target != source)
+        {
+            uint sourceFirst = (uint)(*(int*)((IntPtr)source + 4));
+            int sourceLast = 0;
+            int count = 0;
+            if (sourceFirst != 0U)
+            {
+                sourceLast = *(int*)((IntPtr)source + 8);
+                count = (sourceLast - (int)sourceFirst) >> 2;
+            }
+            if (count == 0)
+            {
+                aro(target);
+                return target;
+            }
+            uint first = (uint)(*(int*)((IntPtr)target + 4));
+            int size;
+            if (first == 0U)
+            {
+                size = 0;
+            }
+            else
+            {
+                size = *(int*)((IntPtr)target + 8) - (int)first >> 2;
+            }
+            if ((uint)count <= (uint)size)
+            {
+                CopyTagRange((TETLib.Tag**)sourceFirst, (TETLib.Tag**)sourceLast, (TETLib.Tag**)first);
+                uint copiedFirst = (uint)(*(int*)((IntPtr)source + 4));
+                int copiedCount;
+                if (copiedFirst == 0U)
+                {
+                    copiedCount = 0;
+                }
+                else
+                {
+                    copiedCount = *(int*)((IntPtr)source + 8) - (int)copiedFirst >> 2;
+                }
+                *(int*)((IntPtr)target + 8) = copiedCount * 4 + *(int*)((IntPtr)target + 4);
+                return target;
+            }
+            int capacity;
+            if (first == 0U)
+            {
+                capacity = 0;
+            }
+            else
+            {
+                capacity = *(int*)((IntPtr)target + 12) - (int)first >> 2;
+            }
+            if ((uint)count <= (uint)capacity)
+            {
+                TETLib.Tag** middle = (TETLib.Tag**)(GetTagCount(target) * 4U + sourceFirst);
+                CopyTagRange((TETLib.Tag**)sourceFirst, middle, (TETLib.Tag**)first);
+                *(int*)((IntPtr)target + 8) = (int)CopyTagRange(target, middle, (TETLib.Tag**)(*(int*)((IntPtr)source + 8)), (TETLib.Tag**)(*(int*)((IntPtr)target + 8)));
+                return target;
+            }
+            if (first != 0U)
+            {
+                bja((void*)first);
+            }
+            if (AllocateBuffer(target, GetTagCount(source)))
+            {
+                *(int*)((IntPtr)target + 8) = (int)CopyTagRange(target, (TETLib.Tag**)(*(int*)((IntPtr)source + 4)), (TETLib.Tag**)(*(int*)((IntPtr)source + 8)), (TETLib.Tag**)(*(int*)((IntPtr)target + 4)));
+            }
+        }
+        return target;
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe void ReleaseAcHandle(ac* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Free();
+        *(int*)slot = 0;
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe void ReleaseAdHandle(ad* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Free();
+        *(int*)slot = 0;
+    }
+
+    internal static unsafe uint GetSelectionCount(FloatVector* vector)
+    {
+        uint first = (uint)(*(int*)((IntPtr)vector + 4));
+        int count;
+        if (first == 0U)
+        {
+            count = 0;
+        }
+        else
+        {
+            count = *(int*)((IntPtr)vector + 8) - (int)first >> 2;
+        }
+        return (uint)count;
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe WindowHandleSlot* SetControlTarget(WindowHandleSlot* slot, Control t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Target = t;
+        return slot;
+    }
+
+    internal static unsafe Control GetControl(WindowHandleSlot* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        return (Control)gcHandle.Target;
+    }
+
+    internal static unsafe Control GetControlTarget(WindowHandleSlot* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        return (Control)gcHandle.Target;
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe ButtonHandleSlot* SetButtonTarget(ButtonHandleSlot* slot, Button t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Target = t;
+        return slot;
+    }
+
+    internal static unsafe Button GetButton(ButtonHandleSlot* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        return (Button)gcHandle.Target;
+    }
+
+    internal static unsafe Button GetButtonTarget(ButtonHandleSlot* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        return (Button)gcHandle.Target;
+    }
+
+    [DebuggerStepThrough]
+    internal static unsafe fe* SetLabelTarget(fe* slot, Label t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        gcHandle.Target = t;
+        return slot;
+    }
+
+    internal static unsafe Label GetLabel(fe* slot)
+    {
+        IntPtr pointer = new IntPtr(*(int*)slot);
+        GCHandle gcHandle = (GCHandle)pointer;
+        return (Label)gcHandle.Target;
+    }
+
+    internal static unsafe TETLib.Container** GetContainerHandleAt(AvBuffer* buffer, uint position)
+    {
+        uint first = (uint)(*(int*)((IntPtr)buffer + 4));
+        if (first == 0U || position >= (uint)(*(int*)((IntPtr)buffer + 8) - (int)first >> 2))
+        {
+            _invalid_parameter_noinfo();
+        }
+        return (TETLib.Container**)((int)(position * 4U) + *(int*)((IntPtr)buffer + 4));
+    }
+
+    internal static unsafe TETLib.Container** GetContainerPointerAt(AvBuffer* buffer, uint position)
+    {
+        uint first = (uint)(*(int*)((IntPtr)buffer + 4));
+        if (first == 0U || position >= (uint)(*(int*)((IntPtr)buffer + 8) - (int)first >> 2))
+        {
+            _invalid_parameter_noinfo();
+        }
+        return (TETLib.Container**)((int)(position * 4U) + *(int*)((IntPtr)buffer + 4));
+    }
+
+    internal static unsafe GcHandleCell* AllocateTreeNodeHandle(GcHandleCell* cell, TreeNode t)
+    {
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(t);
+        *(int*)cell = (int)pointer.ToPointer();
+        return cell;
+    }
+}

@@ -1,0 +1,849 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Jet;
+using TET;
+using TETLib;
+
+internal partial class Module1
+{
+	internal unsafe static void FreeVector(std.ContainerVector* vector)
+	{
+		uint num = (uint)(*(int*)((nint)vector + 4));
+		if (num != 0u)
+		{
+			operator_delete((void*)num);
+		}
+		*(int*)((nint)vector + 4) = 0;
+		*(int*)((nint)vector + 8) = 0;
+		*(int*)((nint)vector + 12) = 0;
+	}
+
+	internal unsafe static void CopyTextBoxHandles(GiHandle* _First, GiHandle* _Last, GiHandle* _Val)
+	{
+		if (_First != _Last)
+		{
+			TextBox textBox;
+			do
+			{
+				IntPtr intPtr = new IntPtr(*(int*)_Val);
+				GCHandle gCHandle = (GCHandle)intPtr;
+				textBox = (TextBox)gCHandle.Target;
+				IntPtr intPtr2 = new IntPtr(*(int*)_First);
+				GCHandle gCHandle2 = (GCHandle)intPtr2;
+				gCHandle2.Target = textBox;
+				_First++;
+			}
+			while (_First != _Last);
+		}
+	}
+
+	internal unsafe static void CopyButtonHandles(ButtonHandleSlot* _First, ButtonHandleSlot* _Last, ButtonHandleSlot* _Val)
+	{
+		if (_First != _Last)
+		{
+			Button button;
+			do
+			{
+				IntPtr intPtr = new IntPtr(*(int*)_Val);
+				GCHandle gCHandle = (GCHandle)intPtr;
+				button = (Button)gCHandle.Target;
+				IntPtr intPtr2 = new IntPtr(*(int*)_First);
+				GCHandle gCHandle2 = (GCHandle)intPtr2;
+				gCHandle2.Target = button;
+				_First++;
+			}
+			while (_First != _Last);
+		}
+	}
+
+	internal unsafe static void AllocTextBoxHandle(std.NativeSwapHelperD* helper, GiHandle* _Ptr, GiHandle* _Val)
+	{
+		if (_Ptr != null)
+		{
+			IntPtr intPtr = new IntPtr(*(int*)_Val);
+			GCHandle gCHandle = (GCHandle)intPtr;
+			*(int*)_Ptr = (int)((IntPtr)GCHandle.Alloc(gCHandle.Target)).ToPointer();
+		}
+	}
+
+	internal unsafe static void FreeTextBoxHandle(std.NativeSwapHelperD* helper, GiHandle* _Ptr)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		gCHandle.Free();
+		*(int*)_Ptr = 0;
+	}
+
+	internal unsafe static void AllocButtonHandle(std.NativeSwapHelperE* helper, ButtonHandleSlot* _Ptr, ButtonHandleSlot* _Val)
+	{
+		if (_Ptr != null)
+		{
+			IntPtr intPtr = new IntPtr(*(int*)_Val);
+			GCHandle gCHandle = (GCHandle)intPtr;
+			*(int*)_Ptr = (int)((IntPtr)GCHandle.Alloc(gCHandle.Target)).ToPointer();
+		}
+	}
+
+	internal unsafe static void FreeButtonHandle(std.NativeSwapHelperE* helper, ButtonHandleSlot* _Ptr)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		gCHandle.Free();
+		*(int*)_Ptr = 0;
+	}
+
+	internal unsafe static GiHandle* CopyTextBoxesForward(GiHandle* _First, GiHandle* _Last, GiHandle* _Dest, std.forward_iterator_tag forwardTag, std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
+	{
+		if (_First != _Last)
+		{
+			TextBox textBox;
+			do
+			{
+				IntPtr intPtr = new IntPtr(*(int*)_First);
+				GCHandle gCHandle = (GCHandle)intPtr;
+				textBox = (TextBox)gCHandle.Target;
+				IntPtr intPtr2 = new IntPtr(*(int*)_Dest);
+				GCHandle gCHandle2 = (GCHandle)intPtr2;
+				gCHandle2.Target = textBox;
+				_Dest++;
+				_First++;
+			}
+			while (_First != _Last);
+		}
+		return _Dest;
+	}
+
+	internal unsafe static ButtonHandleSlot* CopyButtonsForward(ButtonHandleSlot* _First, ButtonHandleSlot* _Last, ButtonHandleSlot* _Dest, std.forward_iterator_tag forwardTag, std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
+	{
+		if (_First != _Last)
+		{
+			Button button;
+			do
+			{
+				IntPtr intPtr = new IntPtr(*(int*)_First);
+				GCHandle gCHandle = (GCHandle)intPtr;
+				button = (Button)gCHandle.Target;
+				IntPtr intPtr2 = new IntPtr(*(int*)_Dest);
+				GCHandle gCHandle2 = (GCHandle)intPtr2;
+				gCHandle2.Target = button;
+				_Dest++;
+				_First++;
+			}
+			while (_First != _Last);
+		}
+		return _Dest;
+	}
+
+	internal unsafe static GiHandle* CopyTextBoxesBackward(GiHandle* _First, GiHandle* _Last, GiHandle* _Dest, std.forward_iterator_tag forwardTag, std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
+	{
+		if (_First != _Last)
+		{
+			do
+			{
+				_Last--;
+				_Dest--;
+				IntPtr intPtr = new IntPtr(*(int*)_Last);
+				GCHandle gCHandle = (GCHandle)intPtr;
+				TextBox textBox = (TextBox)gCHandle.Target;
+				IntPtr intPtr2 = new IntPtr(*(int*)_Dest);
+				GCHandle gCHandle2 = (GCHandle)intPtr2;
+				gCHandle2.Target = textBox;
+			}
+			while (_Last != _First);
+		}
+		return _Dest;
+	}
+
+	internal unsafe static ButtonHandleSlot* CopyButtonsBackward(ButtonHandleSlot* _First, ButtonHandleSlot* _Last, ButtonHandleSlot* _Dest, std.forward_iterator_tag forwardTag, std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
+	{
+		if (_First != _Last)
+		{
+			do
+			{
+				_Last--;
+				_Dest--;
+				IntPtr intPtr = new IntPtr(*(int*)_Last);
+				GCHandle gCHandle = (GCHandle)intPtr;
+				Button button = (Button)gCHandle.Target;
+				IntPtr intPtr2 = new IntPtr(*(int*)_Dest);
+				GCHandle gCHandle2 = (GCHandle)intPtr2;
+				gCHandle2.Target = button;
+			}
+			while (_Last != _First);
+		}
+		return _Dest;
+	}
+
+	internal unsafe static PString* GetMeshName(MeshData* mesh)
+	{
+		return (PString*)((nint)mesh + 92);
+	}
+
+	internal unsafe static void LoadGuiContainer(GUIContainer* _this, TagContainer* childTemplate, [MarshalAs(UnmanagedType.U1)] bool loading)
+	{
+		UpdateContainerEditor((Container*)_this, childTemplate, loading);
+	}
+
+	internal unsafe static TETLib.Tag* CreateGuiTag(GUIContainer* _this, uint ID, Container* parent, PString* name)
+	{
+		GUITag* memory = (GUITag*)operator_new(112u);
+		GUITag* ptr;
+		bool constructed = false;
+		try
+		{
+			if (memory != null)
+			{
+				ptr = ConstructGuiTag(memory);
+			}
+			else
+			{
+				ptr = (GUITag*)null;
+			}
+			constructed = true;
+		}
+		finally
+		{
+			if (!constructed)
+			{
+				operator_delete((void*)memory);
+			}
+		}
+		*(int*)((nint)ptr + 16) = (int)ID;
+		*(int*)((nint)ptr + 20) = (int)parent;
+		uint num = (uint)(*(int*)((nint)ptr + 4));
+		if (num != 0u)
+		{
+			ReleasePString(*(int*)pStrings, num);
+		}
+		PStringCache.Node* node = *(PStringCache.Node**)name;
+		PStringCache* extraData = *(PStringCache**)pStrings;
+		if (node != null)
+		{
+			PStringCacheLock(extraData);
+			*(int*)((nint)node + 16) = *(int*)((nint)node + 16) + 1;
+			*(int*)((nint)extraData + 4) = *(int*)((nint)extraData + 4) + 1;
+			PStringCacheUnlock(extraData);
+		}
+		*(int*)((nint)ptr + 4) = (int)node;
+		return (TETLib.Tag*)ptr;
+	}
+
+	internal unsafe static void FreeGoHandle(GoHandleSlot* _Ptr)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		gCHandle.Free();
+		*(int*)_Ptr = 0;
+	}
+
+	internal unsafe static void FreeGpHandle(GpHandleSlot* _Ptr)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		gCHandle.Free();
+		*(int*)_Ptr = 0;
+	}
+
+	internal unsafe static Label GetLabel2(LabelHandleSlot* _Ptr)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		return (Label)gCHandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeGrHandle(GrHandleSlot* _Ptr)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		gCHandle.Free();
+		*(int*)_Ptr = 0;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeGsHandle(GsHandleSlot* _Ptr)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		gCHandle.Free();
+		*(int*)_Ptr = 0;
+	}
+
+	internal unsafe static std.AnsiStringVector* InitAnsiVector(std.AnsiStringVector* _this)
+	{
+		*(int*)((nint)_this + 4) = 0;
+		*(int*)((nint)_this + 8) = 0;
+		*(int*)((nint)_this + 12) = 0;
+		return _this;
+	}
+
+	internal unsafe static void DestroyAnsiVector(std.AnsiStringVector* _this)
+	{
+		ReleaseAnsiStrings(_this);
+	}
+
+	internal unsafe static uint GetAnsiVectorSize(std.AnsiStringVector* _this)
+	{
+		uint num = (uint)(*(int*)((nint)_this + 4));
+		int result;
+		if (num == 0u)
+		{
+			result = 0;
+		}
+		else
+		{
+			result = *(int*)((nint)_this + 8) - (int)num >> 2;
+		}
+		return (uint)result;
+	}
+
+	internal unsafe static AnsiString* GetAnsiVectorItem(std.AnsiStringVector* _this, uint _Pos)
+	{
+		uint num = (uint)(*(int*)((nint)_this + 4));
+		if (num == 0u || (uint)(*(int*)((nint)_this + 8) - (int)num >> 2) <= _Pos)
+		{
+			_invalid_parameter_noinfo();
+		}
+		return (AnsiString*)((int)(_Pos * 4u) + *(int*)((nint)_this + 4));
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool IsContainerLess(std.ContainerLessComparer* comparer, Container** _Left, Container** _Right)
+	{
+		return (byte)((uint)(*(int*)_Left) < (uint)(*(int*)_Right) ? 1u : 0u) != 0;
+	}
+
+	internal unsafe static TETLib.Tag** FillTagPointers(std.NativeTagList* list, TETLib.Tag** _Ptr, uint _Count, TETLib.Tag** _Val)
+	{
+		uint num = _Count;
+		TETLib.Tag** ptr = (TETLib.Tag**)_Ptr;
+		if (0u < _Count)
+		{
+			do
+			{
+				*(int*)ptr = *(int*)_Val;
+				num--;
+				ptr = (TETLib.Tag**)((nint)ptr + 4);
+			}
+			while (num > 0);
+		}
+		return (TETLib.Tag**)((_Count * 4) + (nint)_Ptr);
+	}
+
+	internal unsafe static std.SequenceIterator* GetBeginIterator(std.GiVector* _this, std.SequenceIterator* _Result)
+	{
+		GiHandle* _First = *(GiHandle**)((nint)_this + 4);
+		*(int*)_Result = 0;
+		if ((nuint)(nint)_First > (uint)(*(int*)((nint)_this + 8)))
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)_Result = (int)_this;
+		*(int*)((nint)_Result + 4) = (int)_First;
+		return _Result;
+	}
+
+	internal unsafe static std.SequenceIterator* GetEndIterator(std.GiVector* _this, std.SequenceIterator* _Result)
+	{
+		GiHandle* ptr = *(GiHandle**)((nint)_this + 8);
+		*(int*)_Result = 0;
+		if ((uint)(*(int*)((nint)_this + 4)) > (nuint)(nint)ptr)
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)_Result = (int)_this;
+		*(int*)((nint)_Result + 4) = (int)ptr;
+		return _Result;
+	}
+
+	internal unsafe static void ReleaseAnsiStrings(std.AnsiStringVector* _this)
+	{
+		uint num = (uint)(*(int*)((nint)_this + 4));
+		if (num != 0u)
+		{
+			AnsiString* ptr = *(AnsiString**)((nint)_this + 8);
+			AnsiString* ptr2 = (AnsiString*)num;
+			if (ptr2 != ptr)
+			{
+				do
+				{
+					ReleaseAnsiString(ptr2);
+					ptr2 = (AnsiString*)((nint)ptr2 + 4);
+				}
+				while (ptr2 != ptr);
+			}
+			AnsiString* ptr3 = *(AnsiString**)((nint)_this + 4);
+			if (ptr3 != null)
+			{
+				operator_delete(ptr3);
+			}
+		}
+		*(int*)((nint)_this + 4) = 0;
+		*(int*)((nint)_this + 8) = 0;
+		*(int*)((nint)_this + 12) = 0;
+	}
+
+	internal unsafe static void DestroyAnsiRange(std.AnsiStringVector* _this, AnsiString* _First, AnsiString* _Last)
+	{
+		for (AnsiString* result = (AnsiString*)_First; result != _Last; result = (AnsiString*)((nint)result + 4))
+		{
+			ReleaseAnsiString(result);
+		}
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool AreIteratorsEqual(std.IteratorPair* left, std.IteratorPair* right)
+	{
+		uint num = (uint)(*(int*)left);
+		if (num == 0u || (int)num != *(int*)right)
+		{
+			_invalid_parameter_noinfo();
+		}
+		return (byte)((*(int*)((nint)left + 4) == *(int*)((nint)right + 4)) ? 1u : 0u) == 0;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool AreIteratorsEqualAlt(std.IteratorPairAlt* left, std.IteratorPairAlt* right)
+	{
+		uint num = (uint)(*(int*)left);
+		if (num == 0u || (int)num != *(int*)right)
+		{
+			_invalid_parameter_noinfo();
+		}
+		return (byte)((*(int*)((nint)left + 4) == *(int*)((nint)right + 4)) ? 1u : 0u) == 0;
+	}
+
+	internal unsafe static TETLib.Tag** MoveTagsForward(std.NativeTagList* _this, TETLib.Tag** _First, TETLib.Tag** _Last, TETLib.Tag** _Ptr)
+	{
+		uint num = (uint)((int)_Last - (int)_First >> 2);
+		int num2 = (int)num * 4;
+		nint result = num2 + (nint)_Ptr;
+		if (num > 0)
+		{
+			memmove_s((void*)_Ptr, (uint)num2, (void*)_First, (uint)num2);
+		}
+		return (TETLib.Tag**)result;
+	}
+
+	internal unsafe static TETLib.Tag** MoveTagsBackward(TETLib.Tag** _First, TETLib.Tag** _Last, TETLib.Tag** _Dest)
+	{
+		int num = (int)((int)_Last - (int)_First >> 2) * 4;
+		TETLib.Tag** ptr = (TETLib.Tag**)((nint)_Dest - num);
+		if (num / 4 > 0)
+		{
+			memmove_s((void*)ptr, (uint)num, (void*)_First, (uint)num);
+		}
+		return ptr;
+	}
+
+	internal unsafe static AnsiString* MoveAnsiStringsBackward(AnsiString* _First, AnsiString* _Last, AnsiString* _Dest)
+	{
+		AnsiString* ptr = (AnsiString*)((nint)_Dest - ((int)_Last - (int)_First >> 2 << 2));
+		AnsiString* ptr2 = _Last;
+		if (_First != _Last)
+		{
+			int num = (int)((nint)_Dest - (nint)_Last);
+			do
+			{
+				ptr2 = (AnsiString*)((nint)ptr2 - 4);
+				CopyAnsiString((AnsiString*)(num + (nint)ptr2), ptr2);
+			}
+			while (ptr2 != _First);
+		}
+		return ptr;
+	}
+
+	internal unsafe static void SetIteratorBase(std.IteratorBaseHolder* _this, GUITag** _Base)
+	{
+		*(int*)((nint)_this + 4) = (int)_Base;
+	}
+
+	internal unsafe static GUITag** GetIteratorBase(std.IteratorBaseHolder* _It, std._Different_checked_iterator_base_type_tag tag)
+	{
+		return *(GUITag***)((nint)_It + 4);
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeFcHandle(WindowHandleSlot* _Ptr)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		gCHandle.Free();
+		*(int*)_Ptr = 0;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeLabelHandle(LabelHandleSlot* _Ptr)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		gCHandle.Free();
+		*(int*)_Ptr = 0;
+	}
+
+	internal unsafe static uint GetComboSize(std.ContainerVector* _this)
+	{
+		uint num = (uint)(*(int*)((nint)_this + 4));
+		int result;
+		if (num == 0u)
+		{
+			result = 0;
+		}
+		else
+		{
+			result = *(int*)((nint)_this + 8) - (int)num >> 2;
+		}
+		return (uint)result;
+	}
+
+	internal unsafe static PString* GetNodeName(std.NameTree._Node* _Pnode)
+	{
+		return (PString*)((nint)_Pnode + 12);
+	}
+
+	internal unsafe static PString* AsPString(std.ComboValue* _Val)
+	{
+		return (PString*)_Val;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool ReserveComboElements(std.ContainerVector* _this, uint _Capacity)
+	{
+		int num = (*(int*)((nint)_this + 4) = 0);
+		*(int*)((nint)_this + 8) = num;
+		*(int*)((nint)_this + 12) = num;
+		if (_Capacity == 0u)
+		{
+			return false;
+		}
+		if (1073741823u < _Capacity)
+		{
+			ComboLengthError();
+		}
+		ComboElement** ptr = xmalloc((std.ComboAllocator*)_this, _Capacity);
+		*(int*)((nint)_this + 4) = (int)ptr;
+		*(int*)((nint)_this + 8) = (int)ptr;
+		*(int*)((nint)_this + 12) = (int)(_Capacity * 4 + (nint)ptr);
+		return true;
+	}
+
+	internal unsafe static std.AbContainer.iterator* NormalizeComboIterator(std.AbContainer.iterator* _this)
+	{
+		VerifyIteratorOffset((std.AbContainer.const_iterator*)_this);
+		return _this;
+	}
+
+	internal unsafe static std.ComboRange* GetComboBegin(std.ContainerVector* _this, std.ComboRange* _Result)
+	{
+		ComboElement** ptr = *(ComboElement***)((nint)_this + 4);
+		*(int*)_Result = 0;
+		if ((nuint)(nint)ptr > (uint)(*(int*)((nint)_this + 8)))
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)_Result = (int)_this;
+		*(int*)((nint)_Result + 4) = (int)ptr;
+		return _Result;
+	}
+
+	internal unsafe static std.ComboRange* GetComboEnd(std.ContainerVector* _this, std.ComboRange* _Result)
+	{
+		ComboElement** ptr = *(ComboElement***)((nint)_this + 8);
+		*(int*)_Result = 0;
+		if ((uint)(*(int*)((nint)_this + 4)) > (nuint)(nint)ptr)
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)_Result = (int)_this;
+		*(int*)((nint)_Result + 4) = (int)ptr;
+		return _Result;
+	}
+
+	internal unsafe static float* FillFloats(std.FloatAllocator* allocator, float* _Ptr, uint _Count, float* _Val)
+	{
+		uint num = _Count;
+		float* ptr = (float*)_Ptr;
+		if (0u < _Count)
+		{
+			do
+			{
+				*(int*)ptr = *(int*)_Val;
+				num--;
+				ptr = (float*)((nint)ptr + 4);
+			}
+			while (num > 0);
+		}
+		return (float*)((_Count * 4) + (nint)_Ptr);
+	}
+
+	internal unsafe static float* MoveFloatsForward(std.FloatAllocator* _this, float* _First, float* _Last, float* _Ptr)
+	{
+		uint num = (uint)((int)_Last - (int)_First >> 2);
+		int num2 = (int)num * 4;
+		nint result = num2 + (nint)_Ptr;
+		if (num > 0)
+		{
+			memmove_s((void*)_Ptr, (uint)num2, (void*)_First, (uint)num2);
+		}
+		return (float*)result;
+	}
+
+	internal unsafe static float* MoveFloatsBackward(float* _First, float* _Last, float* _Dest)
+	{
+		int num = (int)((int)_Last - (int)_First >> 2) * 4;
+		float* ptr = (float*)((nint)_Dest - num);
+		if (num / 4 > 0)
+		{
+			memmove_s((void*)ptr, (uint)num, (void*)_First, (uint)num);
+		}
+		return ptr;
+	}
+
+	internal unsafe static WindowStats* ResetWindowStats(WindowStats* _this)
+	{
+		*(int*)_this = 0;
+		*(int*)((nint)_this + 4) = 0;
+		*(int*)((nint)_this + 8) = 0;
+		*(int*)((nint)_this + 12) = 0;
+		*((sbyte*)_this + 16) = 0;
+		*(int*)((nint)_this + 20) = 0;
+		*(int*)((nint)_this + 20 + 4) = 0;
+		*(int*)((nint)_this + 20 + 8) = 0;
+		*(int*)((nint)_this + 20 + 12) = 0;
+		*(int*)((nint)_this + 36) = 0;
+		*(int*)((nint)_this + 36 + 4) = 0;
+		*(int*)((nint)_this + 36 + 8) = 0;
+		*(int*)((nint)_this + 36 + 12) = 0;
+		*(int*)((nint)_this + 52) = 0;
+		*(int*)((nint)_this + 52 + 4) = 0;
+		*(int*)((nint)_this + 52 + 8) = 0;
+		*(int*)((nint)_this + 52 + 12) = 0;
+		*(int*)((nint)_this + 68) = 0;
+		*(int*)((nint)_this + 68 + 4) = 0;
+		*(int*)((nint)_this + 68 + 8) = 0;
+		*(int*)((nint)_this + 68 + 12) = 0;
+		*(int*)((nint)_this + 84) = 0;
+		*(int*)((nint)_this + 84 + 4) = 0;
+		*(int*)((nint)_this + 84 + 8) = 0;
+		*(int*)((nint)_this + 84 + 12) = 0;
+		*(int*)((nint)_this + 100) = 0;
+		*(int*)((nint)_this + 100 + 4) = 0;
+		*(int*)((nint)_this + 100 + 8) = 0;
+		*(int*)((nint)_this + 100 + 12) = 0;
+		*(int*)((nint)_this + 100 + 16) = 0;
+		*(int*)((nint)_this + 100 + 20) = 0;
+		*(int*)((nint)_this + 100 + 24) = 0;
+		*(int*)((nint)_this + 100 + 28) = 0;
+		*(int*)((nint)_this + 100 + 32) = 0;
+		*(int*)((nint)_this + 100 + 36) = 0;
+		*(int*)((nint)_this + 100 + 40) = 0;
+		*(int*)((nint)_this + 100 + 44) = 0;
+		*(int*)((nint)_this + 100 + 48) = 0;
+		*(int*)((nint)_this + 100 + 52) = 0;
+		*(int*)((nint)_this + 100 + 56) = 0;
+		*(int*)((nint)_this + 100 + 60) = 0;
+		*(int*)((nint)_this + 100 + 64) = 0;
+		*(int*)((nint)_this + 100 + 68) = 0;
+		*(int*)((nint)_this + 100 + 72) = 0;
+		*(int*)((nint)_this + 100 + 76) = 0;
+		*((sbyte*)_this + 180) = 0;
+		return _this;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool InitDataManager(sbyte* binDirectory)
+	{
+		GUIDataManager* memory = (GUIDataManager*)operator_new(488u);
+		GUIDataManager* ptr;
+		bool constructed = false;
+		try
+		{
+			if (memory != null)
+			{
+				ptr = ConstructGuiDataManager(memory);
+			}
+			else
+			{
+				ptr = (GUIDataManager*)null;
+			}
+			constructed = true;
+		}
+		finally
+		{
+			if (!constructed)
+			{
+				operator_delete((void*)memory);
+			}
+		}
+		dataManager = (DataManager*)ptr;
+		SetBinDirectory((DataManager*)ptr, binDirectory);
+		return LoadData(dataManager, binDirectory);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool CreateKuidBrowser(GUIDataManager* _this, RenderingData* renderingData)
+	{
+		if (!LoadRenderingWindows((DataManager*)_this, renderingData))
+		{
+			return false;
+		}
+		IntPtr intPtr = new IntPtr(*(int*)((nint)_this + 268));
+		GCHandle gCHandle = (GCHandle)intPtr;
+		KUIDBrowser kUIDBrowser = new KUIDBrowser();
+		gCHandle.Target = kUIDBrowser;
+		return true;
+	}
+
+	internal unsafe static GUIDataManager* GetDataManager()
+	{
+		return (GUIDataManager*)dataManager;
+	}
+
+	internal unsafe static void ShowKuidBrowser(GUIDataManager* _this)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)((nint)_this + 272));
+		GCHandle gCHandle = (GCHandle)intPtr;
+		GUIKUIDBrowser gUIKUIDBrowser = (GUIKUIDBrowser)gCHandle.Target;
+		IntPtr intPtr2 = new IntPtr(*(int*)((nint)_this + 268));
+		GCHandle gCHandle2 = (GCHandle)intPtr2;
+		((KUIDBrowser)gCHandle2.Target).m_filter.Text = gUIKUIDBrowser.m_label;
+		IntPtr intPtr3 = new IntPtr(*(int*)((nint)_this + 268));
+		GCHandle gCHandle3 = (GCHandle)intPtr3;
+		((KUIDBrowser)gCHandle3.Target).Show();
+	}
+
+	internal unsafe static void FreeFaBuffer(std.FloatVector* vector)
+	{
+		uint num = (uint)(*(int*)((nint)vector + 4));
+		if (num != 0u)
+		{
+			operator_delete((void*)num);
+		}
+		*(int*)((nint)vector + 4) = 0;
+		*(int*)((nint)vector + 8) = 0;
+		*(int*)((nint)vector + 12) = 0;
+	}
+
+	internal unsafe static Container** GetContainerNodeValue(std.ContainerTree._Node* _Pnode)
+	{
+		return (Container**)((nint)_Pnode + 12);
+	}
+
+	internal unsafe static PString* GetPStringNodeValue(std.PStringTree._Node* _Pnode)
+	{
+		return (PString*)((nint)_Pnode + 12);
+	}
+
+	internal unsafe static PString* GetTagNodeName(std.TagNameTree._Node* _Pnode)
+	{
+		return (PString*)((nint)_Pnode + 12);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool ReserveContainers(std.AvBuffer* buffer, uint _Capacity)
+	{
+		*(int*)((nint)buffer + 4) = 0;
+		*(int*)((nint)buffer + 8) = 0;
+		*(int*)((nint)buffer + 12) = 0;
+		if (_Capacity == 0u)
+		{
+			return false;
+		}
+		if (1073741823u < _Capacity)
+		{
+			ContainerLengthError();
+		}
+		Container** ptr = xmalloc((std.ContainerAllocator*)buffer, _Capacity);
+		*(int*)((nint)buffer + 4) = (int)ptr;
+		*(int*)((nint)buffer + 8) = (int)ptr;
+		*(int*)((nint)buffer + 12) = (int)(_Capacity * 4 + (nint)ptr);
+		return true;
+	}
+
+	internal unsafe static Container** AsContainerPointer(std.ContainerValue* _Val)
+	{
+		return (Container**)_Val;
+	}
+
+	internal unsafe static PString* AsPStringPointer(std.PStringValue* _Val)
+	{
+		return (PString*)_Val;
+	}
+
+	internal unsafe static PString* AsPStringRef(std.PStringRefValue* _Val)
+	{
+		return (PString*)_Val;
+	}
+
+	internal unsafe static std.ZContainer.iterator* NormalizeZIterator(std.ZContainer.iterator* _this)
+	{
+		VerifyIteratorOffset((std.ZContainer.const_iterator*)_this);
+		return _this;
+	}
+
+	internal unsafe static std.XContainer.iterator* NormalizeXIterator(std.XContainer.iterator* _this)
+	{
+		VerifyIteratorOffset((std.XContainer.const_iterator*)_this);
+		return _this;
+	}
+
+	internal unsafe static std.YContainer.iterator* NormalizeYIterator(std.YContainer.iterator* _this)
+	{
+		VerifyIteratorOffset((std.YContainer.const_iterator*)_this);
+		return _this;
+	}
+
+	internal unsafe static std.ContainerRange* GetContainerBegin(std.AvBuffer* _this, std.ContainerRange* _Result)
+	{
+		Container** ptr = *(Container***)((nint)_this + 4);
+		*(int*)_Result = 0;
+		if ((nuint)(nint)ptr > (uint)(*(int*)((nint)_this + 8)))
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)_Result = (int)_this;
+		*(int*)((nint)_Result + 4) = (int)ptr;
+		return _Result;
+	}
+
+	internal unsafe static std.ContainerRange* GetContainerEnd(std.AvBuffer* _this, std.ContainerRange* _Result)
+	{
+		Container** ptr = *(Container***)((nint)_this + 8);
+		*(int*)_Result = 0;
+		if ((uint)(*(int*)((nint)_this + 4)) > (nuint)(nint)ptr)
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)_Result = (int)_this;
+		*(int*)((nint)_Result + 4) = (int)ptr;
+		return _Result;
+	}
+
+	internal unsafe static std.TagRange* GetTagBegin(std.NativeTagList* _this, std.TagRange* _Result)
+	{
+		TETLib.Tag** ptr = *(TETLib.Tag***)((nint)_this + 4);
+		*(int*)_Result = 0;
+		if ((nuint)(nint)ptr > (uint)(*(int*)((nint)_this + 8)))
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)_Result = (int)_this;
+		*(int*)((nint)_Result + 4) = (int)ptr;
+		return _Result;
+	}
+
+	internal unsafe static std.TagRange* GetTagEnd(std.NativeTagList* _this, std.TagRange* _Result)
+	{
+		TETLib.Tag** ptr = *(TETLib.Tag***)((nint)_this + 8);
+		*(int*)_Result = 0;
+		if ((uint)(*(int*)((nint)_this + 4)) > (nuint)(nint)ptr)
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)_Result = (int)_this;
+		*(int*)((nint)_Result + 4) = (int)ptr;
+		return _Result;
+	}
+}
