@@ -41,7 +41,7 @@ internal partial class Module1
 		uint first = (uint)*(int*)((nint)buffer + 4);
 		if (first != 0U)
 		{
-			FreeNativeMemory((void*)first);
+			operator_delete((void*)first);
 		}
 		*(int*)((nint)buffer + 4) = default;
 		*(int*)((nint)buffer + 8) = default;
@@ -239,7 +239,7 @@ internal partial class Module1
 			StringHandle* ptr = (StringHandle*)*(int*)((nint)vector + 4);
 			if (ptr != null)
 			{
-				FreeNativeMemory(ptr);
+				operator_delete(ptr);
 			}
 		}
 		*(int*)((nint)vector + 4) = default;
@@ -505,7 +505,7 @@ internal partial class Module1
 			GiHandle* ptr = (GiHandle*)*(int*)((nint)vector + 4);
 			if (ptr != null)
 			{
-				FreeNativeMemory(ptr);
+				operator_delete(ptr);
 			}
 		}
 		*(int*)((nint)vector + 4) = default;
@@ -566,7 +566,7 @@ internal partial class Module1
 		}
 		if (first != last)
 		{
-			GiHandle* newLast = MoveGiHandles(last, (GiHandle*)*(int*)((nint)vector + 8), first);
+			GiHandle* newLast = CopyTextBoxesForward(last, (GiHandle*)*(int*)((nint)vector + 8), first, default, default, default);
 			FreeGiRange(vector, newLast, (GiHandle*)*(int*)((nint)vector + 8));
 			*(int*)((nint)vector + 8) = (int)newLast;
 		}
@@ -625,7 +625,7 @@ internal partial class Module1
 		}
 		if (first != last)
 		{
-			ButtonHandleSlot* newLast = MoveButtonHandles(last, (ButtonHandleSlot*)*(int*)((nint)vector + 8), first);
+			ButtonHandleSlot* newLast = CopyButtonsForward(last, (ButtonHandleSlot*)*(int*)((nint)vector + 8), first, default, default, default);
 			FreeFdRange(vector, newLast, (ButtonHandleSlot*)*(int*)((nint)vector + 8));
 			*(int*)((nint)vector + 8) = (int)newLast;
 		}
@@ -661,7 +661,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		GiHandle* ptr = AllocateGiHandles((std.NativeSwapHelperD*)vector, capacity);
+		GiHandle* ptr = (GiHandle*)operator_new(capacity * 4U);
 		*(int*)((nint)vector + 4) = (int)ptr;
 		*(int*)((nint)vector + 8) = (int)ptr;
 		*(int*)((nint)vector + 12) = (int)((int)capacity * 4 + (nint)ptr);
@@ -693,7 +693,7 @@ internal partial class Module1
 			GiHandle* ptr = (GiHandle*)*(int*)((nint)vector + 4);
 			if (ptr != null)
 			{
-				FreeNativeMemory(ptr);
+				operator_delete(ptr);
 			}
 		}
 		*(int*)((nint)vector + 4) = default;
@@ -971,7 +971,7 @@ internal partial class Module1
 		uint first = (uint)*(int*)((nint)buffer + 4);
 		if (first != 0U)
 		{
-			FreeNativeMemory((void*)first);
+			operator_delete((void*)first);
 		}
 		*(int*)((nint)buffer + 4) = default;
 		*(int*)((nint)buffer + 8) = default;

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using std;
 
 internal partial class Module1
 {
@@ -11,7 +12,7 @@ internal partial class Module1
         uint first = (uint)(*(int*)((IntPtr)list + 4));
         if (first != 0U)
         {
-            bja((void*)first);
+            operator_delete((void*)first);
         }
         *(int*)((IntPtr)list + 4) = 0;
         *(int*)((IntPtr)list + 8) = 0;
@@ -45,9 +46,9 @@ internal partial class Module1
         }
         if (capacity > 1073741823U)
         {
-            amf();
+            ThrowVectorTooLong();
         }
-        TETLib.Tag** storage = amg((std.ah*)list, capacity);
+        TETLib.Tag** storage = (TETLib.Tag**)operator_new(capacity * 4U);
         *(int*)((IntPtr)list + 4) = (int)storage;
         *(int*)((IntPtr)list + 8) = (int)storage;
         *(int*)((IntPtr)list + 12) = (int)capacity * 4 + (int)storage;
@@ -59,7 +60,7 @@ internal partial class Module1
         uint first = (uint)(*(int*)((IntPtr)list + 4));
         if (first != 0U)
         {
-            bja((void*)first);
+            operator_delete((void*)first);
         }
         *(int*)((IntPtr)list + 4) = 0;
         *(int*)((IntPtr)list + 8) = 0;
@@ -93,9 +94,9 @@ internal partial class Module1
                 do
                 {
                     uint handle = (uint)(*(int*)current);
-                    if (handle != 0U && *(int*)ahs != 0)
+                    if (handle != 0U && *(int*)stringCache != 0)
                     {
-                        biz(*(int*)ahs, handle);
+                        ReleaseCachedString((Jet.PStringCache*)*(int*)stringCache, (Jet.PStringCache.Node*)handle);
                     }
                     current = (Jet.PString*)((IntPtr)current + 4);
                 }
@@ -104,7 +105,7 @@ internal partial class Module1
             Jet.PString* storage = (Jet.PString*)(*(int*)((IntPtr)record + 4));
             if (storage != null)
             {
-                bja((void*)storage);
+                operator_delete((void*)storage);
             }
         }
         *(int*)((IntPtr)record + 4) = 0;
@@ -120,9 +121,9 @@ internal partial class Module1
             do
             {
                 uint handle = (uint)(*(int*)current);
-                if (handle != 0U && *(int*)ahs != 0)
+                if (handle != 0U && *(int*)stringCache != 0)
                 {
-                    biz(*(int*)ahs, handle);
+                    ReleaseCachedString((Jet.PStringCache*)*(int*)stringCache, (Jet.PStringCache.Node*)handle);
                 }
                 current = (Jet.PString*)((IntPtr)current + 4);
             } while (current != last);
@@ -134,7 +135,7 @@ internal partial class Module1
         uint first = (uint)(*(int*)((IntPtr)buffer + 4));
         if (first != 0U)
         {
-            bja((void*)first);
+            operator_delete((void*)first);
         }
         *(int*)((IntPtr)buffer + 4) = 0;
         *(int*)((IntPtr)buffer + 8) = 0;
@@ -146,7 +147,7 @@ internal partial class Module1
         uint first = (uint)(*(int*)((IntPtr)vector + 4));
         if (first != 0U)
         {
-            bja((void*)first);
+            operator_delete((void*)first);
         }
         *(int*)((IntPtr)vector + 4) = 0;
         *(int*)((IntPtr)vector + 8) = 0;
@@ -156,9 +157,9 @@ internal partial class Module1
     internal static unsafe void DeallocatePointer(PStringSlot* slot, Jet.PString* pointer)
     {
         uint handle = (uint)(*(int*)pointer);
-        if (handle != 0U && *(int*)ahs != 0)
+        if (handle != 0U && *(int*)stringCache != 0)
         {
-            biz(*(int*)ahs, handle);
+            ReleaseCachedString((Jet.PStringCache*)*(int*)stringCache, (Jet.PStringCache.Node*)handle);
         }
     }
 
@@ -169,7 +170,7 @@ internal partial class Module1
 
     internal static unsafe void* AllocateMemory(uint size)
     {
-        return bit(size);
+        return operator_new(size);
     }
 
     internal static unsafe sbyte* GetDataPointer(Jet.PString* str)
@@ -192,9 +193,9 @@ internal partial class Module1
     internal static unsafe void ReleaseHandle(Jet.PString* str)
     {
         uint node = (uint)(*(int*)str);
-        if (node != 0U && *(int*)ahs != 0)
+        if (node != 0U && *(int*)stringCache != 0)
         {
-            biz(*(int*)ahs, node);
+            ReleaseCachedString((Jet.PStringCache*)*(int*)stringCache, (Jet.PStringCache.Node*)node);
         }
     }
 
@@ -213,13 +214,13 @@ internal partial class Module1
     {
         if (memory != null)
         {
-            bja(memory);
+            operator_delete(memory);
         }
     }
 
     internal static unsafe Jet.PString* AssignFromString(Jet.PString* str, sbyte* newString)
     {
-        *(int*)str = (int)bjc(*(int*)ahs, (byte*)newString);
+        *(int*)str = (int)AddCachedString((Jet.PStringCache*)*(int*)stringCache, (byte*)newString);
         return str;
     }
 
@@ -228,16 +229,16 @@ internal partial class Module1
         uint current = (uint)(*(int*)str);
         if (current != 0U)
         {
-            biz(*(int*)ahs, current);
+            ReleaseCachedString((Jet.PStringCache*)*(int*)stringCache, (Jet.PStringCache.Node*)current);
         }
         Jet.PStringCache.Node* node = (Jet.PStringCache.Node*)(*(int*)otherString);
-        Jet.PStringCache* cache = (Jet.PStringCache*)(*(int*)ahs);
+        Jet.PStringCache* cache = (Jet.PStringCache*)(*(int*)stringCache);
         if (node != null)
         {
-            bjd(cache);
+            LockStringCache(cache);
             *(int*)((IntPtr)node + 16) += 1;
             *(int*)((IntPtr)cache + 4) += 1;
-            bje(cache);
+            UnlockStringCache(cache);
         }
         *(int*)str = (int)node;
         return str;
@@ -247,13 +248,13 @@ internal partial class Module1
     internal static unsafe Jet.PString* CopyReference(Jet.PString* str, Jet.PString* otherString)
     {
         Jet.PStringCache.Node* node = (Jet.PStringCache.Node*)(*(int*)otherString);
-        Jet.PStringCache* cache = (Jet.PStringCache*)(*(int*)ahs);
+        Jet.PStringCache* cache = (Jet.PStringCache*)(*(int*)stringCache);
         if (node != null)
         {
-            bjd(cache);
+            LockStringCache(cache);
             *(int*)((IntPtr)node + 16) += 1;
             *(int*)((IntPtr)cache + 4) += 1;
-            bje(cache);
+            UnlockStringCache(cache);
         }
         *(int*)str = (int)node;
         return str;
@@ -290,7 +291,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool AreStringsEqual(std.am* comparer, Jet.PString* left, Jet.PString* right)
     {
-        return bkz(left, right);
+        return AreHandlesEqual(left, right);
     }
 
     internal static unsafe NativeNoOpValue* Identity(NativeNoOpValue* value)
@@ -314,7 +315,7 @@ internal partial class Module1
     {
         if (node != null)
         {
-            bja((void*)node);
+            operator_delete((void*)node);
         }
     }
 
@@ -491,7 +492,7 @@ internal partial class Module1
             {
                 TagContainer* middle = (TagContainer*)(GetContainerCount(target) * 4U + sourceFirst);
                 CopyContainerRange((TagContainer*)sourceFirst, middle, (TagContainer*)first);
-                *(int*)((IntPtr)target + 8) = (int)apz(target, middle, (TagContainer*)(*(int*)((IntPtr)source + 8)), (TagContainer*)(*(int*)((IntPtr)target + 8)));
+                *(int*)((IntPtr)target + 8) = (int)CopyContainerRange(middle, (TagContainer*)(*(int*)((IntPtr)source + 8)), (TagContainer*)(*(int*)((IntPtr)target + 8)));
                 return target;
             }
             if (first != 0U)
@@ -510,12 +511,12 @@ internal partial class Module1
                 TagContainer* storage = (TagContainer*)(*(int*)((IntPtr)target + 4));
                 if (storage != null)
                 {
-                    bja((void*)storage);
+                    operator_delete((void*)storage);
                 }
             }
             if (AllocateContainer(target, GetContainerCount(source)))
             {
-                *(int*)((IntPtr)target + 8) = (int)apz(target, (TagContainer*)(*(int*)((IntPtr)source + 4)), (TagContainer*)(*(int*)((IntPtr)source + 8)), (TagContainer*)(*(int*)((IntPtr)target + 4)));
+                *(int*)((IntPtr)target + 8) = (int)CopyContainerRange((TagContainer*)(*(int*)((IntPtr)source + 4)), (TagContainer*)(*(int*)((IntPtr)source + 8)), (TagContainer*)(*(int*)((IntPtr)target + 4)));
             }
         }
         return target;
@@ -654,7 +655,7 @@ internal partial class Module1
             }
             if (first != 0U)
             {
-                bja((void*)first);
+                operator_delete((void*)first);
             }
             if (AllocateList(target, GetListCount(source)))
             {
@@ -706,9 +707,9 @@ internal partial class Module1
         }
         if (capacity > 1073741823U)
         {
-            apr();
+            ThrowVectorTooLong();
         }
-        TagContainer* storage = aps((NativeNoOpRecord*)list, capacity);
+        TagContainer* storage = (TagContainer*)operator_new(capacity * 4U);
         *(int*)((IntPtr)list + 4) = (int)storage;
         *(int*)((IntPtr)list + 8) = (int)storage;
         *(int*)((IntPtr)list + 12) = (int)capacity * 4 + (int)storage;
@@ -742,9 +743,9 @@ internal partial class Module1
         }
         if (capacity > 1073741823U)
         {
-            apu();
+            ThrowVectorTooLong();
         }
-        TETLib.ListElement** storage = apv((NativeNoOpBlob*)list, capacity);
+        TETLib.ListElement** storage = (TETLib.ListElement**)operator_new(capacity * 4U);
         *(int*)((IntPtr)list + 4) = (int)storage;
         *(int*)((IntPtr)list + 8) = (int)storage;
         *(int*)((IntPtr)list + 12) = (int)capacity * 4 + (int)storage;
@@ -812,7 +813,7 @@ internal partial class Module1
 
     internal static unsafe void InternString(Jet.PString* str)
     {
-        *(int*)str = (int)bmr(*(int*)ahs, *(int*)str);
+        *(int*)str = (int)bmr(*(int*)stringCache, *(int*)str);
     }
 
     internal static unsafe TET.WindowStats* GetWindowStats(TET.GUIDataManager* manager)
@@ -835,7 +836,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool AreTagsEqual(TETLib.Tag* tag1, TETLib.Tag* tag2)
     {
-        return bkz((Jet.PString*)((IntPtr)tag1 + 4), (Jet.PString*)((IntPtr)tag2 + 4));
+        return AreHandlesEqual((Jet.PString*)((IntPtr)tag1 + 4), (Jet.PString*)((IntPtr)tag2 + 4));
     }
 
     internal static unsafe TagContainer* GetContainerAtIndex(NativeSubPossibilityList* list, uint position)
@@ -934,7 +935,7 @@ internal partial class Module1
             }
             if (first != 0U)
             {
-                bja((void*)first);
+                operator_delete((void*)first);
             }
             if (AllocateBuffer(target, GetTagCount(source)))
             {

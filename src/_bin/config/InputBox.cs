@@ -45,7 +45,7 @@ namespace TET
         private static PString* GetStringEntry(int index)
         {
             std.NativeDataRecord* strings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
-            return (PString*)(*(byte**)((byte*)strings + 4) + index * 4);
+            return (PString*)(*(int*)((byte*)strings + 4) + index * 4);
         }
 
         private void InitializeComponent()

@@ -102,7 +102,7 @@ namespace TET
         static PString* GetStringEntry(int index)
         {
             std.NativeDataRecord* strings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
-            return (PString*)(*(byte**)((byte*)strings + 4) + index * 4);
+            return (PString*)(*(int*)((byte*)strings + 4) + index * 4);
         }
 
         public void SetConfigContainer(GUIContainer* container) { m_configFile = container; }

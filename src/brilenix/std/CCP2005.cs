@@ -215,16 +215,16 @@ internal partial class Module1
 		uint num = (uint)(*(int*)((nint)ptr + 4));
 		if (num != 0u)
 		{
-			ReleasePString(*(int*)pStrings, num);
+			ReleaseCachedString((PStringCache*)*(int*)stringCache, (PStringCache.Node*)num);
 		}
-		PStringCache.Node* node = *(PStringCache.Node**)name;
-		PStringCache* extraData = *(PStringCache**)pStrings;
+		PStringCache.Node* node = (PStringCache.Node*)*(int*)name;
+		PStringCache* extraData = (PStringCache*)*(int*)stringCache;
 		if (node != null)
 		{
-			PStringCacheLock(extraData);
+			LockStringCache(extraData);
 			*(int*)((nint)node + 16) = *(int*)((nint)node + 16) + 1;
 			*(int*)((nint)extraData + 4) = *(int*)((nint)extraData + 4) + 1;
-			PStringCacheUnlock(extraData);
+			UnlockStringCache(extraData);
 		}
 		*(int*)((nint)ptr + 4) = (int)node;
 		return (TETLib.Tag*)ptr;
@@ -334,7 +334,7 @@ internal partial class Module1
 
 	internal unsafe static std.SequenceIterator* GetBeginIterator(std.GiVector* _this, std.SequenceIterator* _Result)
 	{
-		GiHandle* _First = *(GiHandle**)((nint)_this + 4);
+		GiHandle* _First = (GiHandle*)*(int*)((nint)_this + 4);
 		*(int*)_Result = 0;
 		if ((nuint)(nint)_First > (uint)(*(int*)((nint)_this + 8)))
 		{
@@ -347,7 +347,7 @@ internal partial class Module1
 
 	internal unsafe static std.SequenceIterator* GetEndIterator(std.GiVector* _this, std.SequenceIterator* _Result)
 	{
-		GiHandle* ptr = *(GiHandle**)((nint)_this + 8);
+		GiHandle* ptr = (GiHandle*)*(int*)((nint)_this + 8);
 		*(int*)_Result = 0;
 		if ((uint)(*(int*)((nint)_this + 4)) > (nuint)(nint)ptr)
 		{
@@ -363,7 +363,7 @@ internal partial class Module1
 		uint num = (uint)(*(int*)((nint)_this + 4));
 		if (num != 0u)
 		{
-			AnsiString* ptr = *(AnsiString**)((nint)_this + 8);
+			AnsiString* ptr = (AnsiString*)*(int*)((nint)_this + 8);
 			AnsiString* ptr2 = (AnsiString*)num;
 			if (ptr2 != ptr)
 			{
@@ -374,7 +374,7 @@ internal partial class Module1
 				}
 				while (ptr2 != ptr);
 			}
-			AnsiString* ptr3 = *(AnsiString**)((nint)_this + 4);
+			AnsiString* ptr3 = (AnsiString*)*(int*)((nint)_this + 4);
 			if (ptr3 != null)
 			{
 				operator_delete(ptr3);
@@ -462,7 +462,7 @@ internal partial class Module1
 
 	internal unsafe static GUITag** GetIteratorBase(std.IteratorBaseHolder* _It, std._Different_checked_iterator_base_type_tag tag)
 	{
-		return *(GUITag***)((nint)_It + 4);
+		return (GUITag**)*(int*)((nint)_It + 4);
 	}
 
 	[DebuggerStepThrough]
@@ -520,9 +520,9 @@ internal partial class Module1
 		}
 		if (1073741823u < _Capacity)
 		{
-			ComboLengthError();
+			ThrowVectorTooLong();
 		}
-		ComboElement** ptr = xmalloc((std.ComboAllocator*)_this, _Capacity);
+		ComboElement** ptr = (ComboElement**)operator_new(_Capacity * 4u);
 		*(int*)((nint)_this + 4) = (int)ptr;
 		*(int*)((nint)_this + 8) = (int)ptr;
 		*(int*)((nint)_this + 12) = (int)(_Capacity * 4 + (nint)ptr);
@@ -537,7 +537,7 @@ internal partial class Module1
 
 	internal unsafe static std.ComboRange* GetComboBegin(std.ContainerVector* _this, std.ComboRange* _Result)
 	{
-		ComboElement** ptr = *(ComboElement***)((nint)_this + 4);
+		ComboElement** ptr = (ComboElement**)*(int*)((nint)_this + 4);
 		*(int*)_Result = 0;
 		if ((nuint)(nint)ptr > (uint)(*(int*)((nint)_this + 8)))
 		{
@@ -550,7 +550,7 @@ internal partial class Module1
 
 	internal unsafe static std.ComboRange* GetComboEnd(std.ContainerVector* _this, std.ComboRange* _Result)
 	{
-		ComboElement** ptr = *(ComboElement***)((nint)_this + 8);
+		ComboElement** ptr = (ComboElement**)*(int*)((nint)_this + 8);
 		*(int*)_Result = 0;
 		if ((uint)(*(int*)((nint)_this + 4)) > (nuint)(nint)ptr)
 		{
@@ -753,9 +753,9 @@ internal partial class Module1
 		}
 		if (1073741823u < _Capacity)
 		{
-			ContainerLengthError();
+			ThrowVectorTooLong();
 		}
-		Container** ptr = xmalloc((std.ContainerAllocator*)buffer, _Capacity);
+		Container** ptr = (Container**)operator_new(_Capacity * 4u);
 		*(int*)((nint)buffer + 4) = (int)ptr;
 		*(int*)((nint)buffer + 8) = (int)ptr;
 		*(int*)((nint)buffer + 12) = (int)(_Capacity * 4 + (nint)ptr);
@@ -797,7 +797,7 @@ internal partial class Module1
 
 	internal unsafe static std.ContainerRange* GetContainerBegin(std.AvBuffer* _this, std.ContainerRange* _Result)
 	{
-		Container** ptr = *(Container***)((nint)_this + 4);
+		Container** ptr = (Container**)*(int*)((nint)_this + 4);
 		*(int*)_Result = 0;
 		if ((nuint)(nint)ptr > (uint)(*(int*)((nint)_this + 8)))
 		{
@@ -810,7 +810,7 @@ internal partial class Module1
 
 	internal unsafe static std.ContainerRange* GetContainerEnd(std.AvBuffer* _this, std.ContainerRange* _Result)
 	{
-		Container** ptr = *(Container***)((nint)_this + 8);
+		Container** ptr = (Container**)*(int*)((nint)_this + 8);
 		*(int*)_Result = 0;
 		if ((uint)(*(int*)((nint)_this + 4)) > (nuint)(nint)ptr)
 		{
@@ -823,7 +823,7 @@ internal partial class Module1
 
 	internal unsafe static std.TagRange* GetTagBegin(std.NativeTagList* _this, std.TagRange* _Result)
 	{
-		TETLib.Tag** ptr = *(TETLib.Tag***)((nint)_this + 4);
+		TETLib.Tag** ptr = (TETLib.Tag**)*(int*)((nint)_this + 4);
 		*(int*)_Result = 0;
 		if ((nuint)(nint)ptr > (uint)(*(int*)((nint)_this + 8)))
 		{
@@ -836,7 +836,7 @@ internal partial class Module1
 
 	internal unsafe static std.TagRange* GetTagEnd(std.NativeTagList* _this, std.TagRange* _Result)
 	{
-		TETLib.Tag** ptr = *(TETLib.Tag***)((nint)_this + 8);
+		TETLib.Tag** ptr = (TETLib.Tag**)*(int*)((nint)_this + 8);
 		*(int*)_Result = 0;
 		if ((uint)(*(int*)((nint)_this + 4)) > (nuint)(nint)ptr)
 		{

@@ -50,12 +50,12 @@ namespace TET
 
 		protected unsafe void Modification(object sender, EventArgs e)
 		{
-			Module1.GetDataManager()->DirtyProject(true);
+			Module1.SetModifiedState(Module1.GetDataManager(), true);
 		}
 
 		protected unsafe void TextChangedVerification(object sender, EventArgs e)
 		{
-			Module1.GetDataManager()->DirtyProject(true);
+			Module1.SetModifiedState(Module1.GetDataManager(), true);
 		}
 	}
 }

@@ -15,9 +15,9 @@ namespace TET
 		{
 			this.m_btnEdit = null;
 			this.m_btnEdit = new Button();
-			NativeDataRecord* editStrings = Module1.GetDataManager()->GetStringTable();
-			Jet.PString* editText = *(Jet.PString**)((byte*)editStrings + 4) + 146;
-			this.m_btnEdit.Text = Module1.ToManagedString(editText);
+			NativeDataRecord* editStrings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
+			Jet.PString* editText = (Jet.PString*)*(int*)((byte*)editStrings + 4) + 146;
+			this.m_btnEdit.Text = Module1.TADGetPStringCStr(editText);
 			Point location = new Point(200, 0);
 			this.m_btnEdit.Location = location;
 			Size size = new Size(50, 20);
@@ -27,9 +27,9 @@ namespace TET
 			this.Controls.Add(this.m_btnEdit);
 			this.m_btnNew = null;
 			this.m_btnNew = new Button();
-			NativeDataRecord* newStrings = Module1.GetDataManager()->GetStringTable();
-			Jet.PString* newText = *(Jet.PString**)((byte*)newStrings + 4) + 148;
-			this.m_btnNew.Text = Module1.ToManagedString(newText);
+			NativeDataRecord* newStrings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
+			Jet.PString* newText = (Jet.PString*)*(int*)((byte*)newStrings + 4) + 148;
+			this.m_btnNew.Text = Module1.TADGetPStringCStr(newText);
 			Point location2 = new Point(200, 0);
 			this.m_btnNew.Location = location2;
 			Size size2 = new Size(50, 20);

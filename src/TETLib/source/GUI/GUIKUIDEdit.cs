@@ -57,7 +57,7 @@ namespace TET
 
 		public unsafe void SetKUID(KUID* kuid)
 		{
-			this.SetKUID(kuid->GetUserID(), (int)kuid->GetContentID(), (int)kuid->GetVersionID());
+			this.SetKUID(Module1.GetKUIDUserID(kuid), (int)Module1.GetKUIDContentID(kuid), (int)Module1.GetKUIDVersion(kuid));
 		}
 
 		public TextBox GetTagName()
@@ -82,7 +82,7 @@ namespace TET
 
 		protected unsafe void Modification(object sender, EventArgs e)
 		{
-			Module1.GetDataManager()->DirtyProject(true);
+			Module1.SetModifiedState(Module1.GetDataManager(), true);
 		}
 	}
 }

@@ -54,7 +54,7 @@ namespace TET
 
 		public unsafe void Modification(object sender, EventArgs e)
 		{
-			Module1.GetDataManager()->DirtyProject(true);
+			Module1.SetModifiedState(Module1.GetDataManager(), true);
 		}
 	}
 }
