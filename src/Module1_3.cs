@@ -216,6 +216,20 @@ internal partial class Module1
         return true;
     }
 
+    internal static unsafe void* NewVector()
+    {
+        int* vector = (int*)operator_new(16u);
+        vector[0] = vector[1] = vector[2] = vector[3] = 0;
+        return vector;
+    }
+
+    // the entry of the string table at the given index
+    internal static unsafe string TableText(int index)
+    {
+        std.NativeDataRecord* strings = GetStrings(dataManager);
+        return index < GetElementCount(strings) ? TADGetPStringCStr(ElementAt(strings, (uint)index)) : "";
+    }
+
     // vector<4-byte element>::push_back
     internal static unsafe void PushBack(void* vector, int value)
     {

@@ -13,6 +13,7 @@ namespace TET
             InitializeComponent();
             m_renderingData = (RenderingData*)Module1.operator_new(16u);
             *(int*)m_renderingData = (int)((IntPtr)GCHandle.Alloc(m_viewportPictBox)).ToPointer();
+            m_clipBoard = Module1.ResetHandle((PString*)Module1.operator_new(4u));
             m_inputBox = new InputBox();
             this.AddOwnedForm(m_inputBox);
             Module1.SetInputBox(Module1.GetDataManager(), m_inputBox);
@@ -20,12 +21,10 @@ namespace TET
             running = true;
         }
 
-        static string TableText(int index) { return Module1.TADGetPStringCStr(GetStringEntry(index)); }
-
         static Button CameraButton(GroupBox group, int text, int x, int y, MouseEventHandler mouseUp)
         {
             Button button = new Button();
-            button.Text = TableText(text);
+            button.Text = Module1.TableText(text);
             button.SetBounds(x, y, 46, 22);
             button.MouseUp += mouseUp;
             group.Controls.Add(button);
@@ -35,7 +34,7 @@ namespace TET
         static GroupBox CameraGroup(GroupBox owner, int text, int x)
         {
             GroupBox group = new GroupBox();
-            group.Text = TableText(text);
+            group.Text = Module1.TableText(text);
             group.SetBounds(x, 14, 104, 96);
             owner.Controls.Add(group);
             return group;
@@ -46,23 +45,24 @@ namespace TET
             MouseEventHandler buttonsUp = new MouseEventHandler(this.ButtonsMouseUp);
             this.SuspendLayout();
             // menus
-            m_mnuFileNew = new MenuItem(TableText(11), new EventHandler(this.FileNewClick));
-            m_mnuFileOpen = new MenuItem(TableText(12), new EventHandler(this.FileOpenClick));
+            m_mnuFileNew = new MenuItem(Module1.TableText(11), new EventHandler(this.FileNewClick));
+            m_mnuFileOpen = new MenuItem(Module1.TableText(12), new EventHandler(this.FileOpenClick));
             m_mnuFileSpacer1 = new MenuItem("-");
-            m_mnuFileSave = new MenuItem(TableText(13), new EventHandler(this.FileSaveClick));
-            m_mnuFileSaveAs = new MenuItem(TableText(14), new EventHandler(this.FileSaveAsClick));
+            m_mnuFileSave = new MenuItem(Module1.TableText(13), new EventHandler(this.FileSaveClick));
+            m_mnuFileSaveAs = new MenuItem(Module1.TableText(14), new EventHandler(this.FileSaveAsClick));
             m_mnuFileSpacer2 = new MenuItem("-");
-            m_mnuFileExit = new MenuItem(TableText(15), new EventHandler(this.FileExitClick));
-            m_mnuFileMenu = new MenuItem(TableText(10), new MenuItem[] { m_mnuFileNew, m_mnuFileOpen, m_mnuFileSpacer1, m_mnuFileSave, m_mnuFileSaveAs, m_mnuFileSpacer2, m_mnuFileExit });
-            m_mnuEditCut = new MenuItem(TableText(17), new EventHandler(this.Cut));
-            m_mnuEditCopy = new MenuItem(TableText(18), new EventHandler(this.Copy));
-            m_mnuEditPaste = new MenuItem(TableText(19), new EventHandler(this.Paste));
-            MenuItem editMenu = new MenuItem(TableText(16), new MenuItem[] { m_mnuEditCut, m_mnuEditCopy, m_mnuEditPaste });
+            m_mnuFileExit = new MenuItem(Module1.TableText(15), new EventHandler(this.FileExitClick));
+            m_mnuFileMenu = new MenuItem(Module1.TableText(10), new MenuItem[] { m_mnuFileNew, m_mnuFileOpen, m_mnuFileSpacer1, m_mnuFileSave, m_mnuFileSaveAs, m_mnuFileSpacer2, m_mnuFileExit });
+            m_mnuEditCut = new MenuItem(Module1.TableText(17), new EventHandler(this.Cut));
+            m_mnuEditCopy = new MenuItem(Module1.TableText(18), new EventHandler(this.Copy));
+            m_mnuEditPaste = new MenuItem(Module1.TableText(19), new EventHandler(this.Paste));
+            MenuItem editMenu = new MenuItem(Module1.TableText(16), new MenuItem[] { m_mnuEditCut, m_mnuEditCopy, m_mnuEditPaste });
+            editMenu.Popup += new EventHandler(this.UpdateClipBoard);
             editMenu.Popup += new EventHandler(this.EnableMenuElement);
-            m_mnuEditPersonalDetails = new MenuItem(TableText(21), new EventHandler(this.OptionPersonalDetails));
-            m_mnuOptionMenu = new MenuItem(TableText(20), new MenuItem[] { m_mnuEditPersonalDetails });
-            m_mnuHelpAbout = new MenuItem(TableText(23), new EventHandler(this.HelpAboutClick));
-            m_mnuHelpMenu = new MenuItem(TableText(22), new MenuItem[] { m_mnuHelpAbout });
+            m_mnuEditPersonalDetails = new MenuItem(Module1.TableText(21), new EventHandler(this.OptionPersonalDetails));
+            m_mnuOptionMenu = new MenuItem(Module1.TableText(20), new MenuItem[] { m_mnuEditPersonalDetails });
+            m_mnuHelpAbout = new MenuItem(Module1.TableText(23), new EventHandler(this.HelpAboutClick));
+            m_mnuHelpMenu = new MenuItem(Module1.TableText(22), new MenuItem[] { m_mnuHelpAbout });
             m_mnuMainMenu = new MainMenu(new MenuItem[] { m_mnuFileMenu, editMenu, m_mnuOptionMenu, m_mnuHelpMenu });
             // the config tree on the left
             m_treeView = new TreeView();
@@ -87,7 +87,7 @@ namespace TET
             m_viewportPictBox.KeyDown += new KeyEventHandler(this.ViewportKeyDown);
             m_viewportPictBox.KeyUp += new KeyEventHandler(this.ViewportKeyUp);
             m_grbCameraControls = new GroupBox();
-            m_grbCameraControls.Text = TableText(25);
+            m_grbCameraControls.Text = Module1.TableText(25);
             m_grbCameraControls.Dock = DockStyle.Bottom;
             m_grbCameraControls.Height = 150;
             m_grbMoveButton = CameraGroup(m_grbCameraControls, 26, 4);
@@ -105,7 +105,7 @@ namespace TET
             m_btnZoomOutButton = CameraButton(m_grbZoomButton, 37, 29, 68, buttonsUp);
             m_btnResetButton = CameraButton(m_grbCameraControls, 29, 4, 118, buttonsUp);
             m_chkbAnimate = new CheckBox();
-            m_chkbAnimate.Text = TableText(30);
+            m_chkbAnimate.Text = Module1.TableText(30);
             m_chkbAnimate.SetBounds(114, 118, 200, 22);
             m_chkbAnimate.CheckedChanged += new EventHandler(this.ChkbAnimateCheckChanged);
             m_grbCameraControls.Controls.Add(m_chkbAnimate);
@@ -126,7 +126,7 @@ namespace TET
             m_saveFileDialog = new SaveFileDialog();
             m_saveFileDialog.DefaultExt = "txt";
             m_saveFileDialog.FileName = "config.txt";
-            m_saveFileDialog.Filter = TableText(52);
+            m_saveFileDialog.Filter = Module1.TableText(52);
             m_saveFileDialog.FileOk += new CancelEventHandler(this.SaveFileOk);
             // the form
             this.Controls.Add(m_groupBox);
@@ -138,7 +138,7 @@ namespace TET
             this.Controls.Add(m_treeView);
             this.ClientSize = new System.Drawing.Size(1100, 700);
             this.Menu = m_mnuMainMenu;
-            this.Text = TableText(24);
+            this.Text = Module1.TableText(24);
             this.Load += new EventHandler(this.FormLoadCallBack);
             this.Deactivate += new EventHandler(this.DeactivationCallBack);
             base.LocationChanged += new EventHandler(this.LocationChanged);

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace TET
 {
-	internal class GUIGenerator : Control
+	internal partial class GUIGenerator : Control
 	{
 		public bool yOffsetBefore;
 

@@ -4,7 +4,7 @@ using std;
 
 namespace TET
 {
-	internal class GUIVector : Control
+	internal partial class GUIVector : Control
 	{
 		private unsafe GiVector* m_dimension;
 

@@ -76,7 +76,7 @@ namespace TET
     [StructLayout(LayoutKind.Sequential, Size = 56)]
     internal unsafe struct GUIContainer
     {
-        public void DeleteElementArray(System.Windows.Forms.Button button) { fixed (GUIContainer* c = &this) Module1.RemoveTagArrayButtonCallback(c, button); }
+        public void DeleteElementArray(System.Windows.Forms.Button button) { fixed (GUIContainer* c = &this) Module1.RemoveButtonCallback(c, button); }
     }
 
     // +4 string table, +20 bin directory, +268 KUIDBrowser, +272 the GUIKUIDBrowser that asked,

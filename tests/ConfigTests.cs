@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TET.Tests
+{
+    [Collection("TET")]
+    public unsafe class ConfigTests
+    {
+        internal const string Sample = "kind \"scenery\"\nkuid <kuid:12345:100>\nusername \"Gum tree\"\ncategory-era 1950s,1960s\n"
+            + "description \"A tall tree,\nseen from far\"\nmesh-table\n{\n  default\n  {\n    mesh \"tree.im\"\n  }\n}\n"
+            + "kuid-table\n{\n  0 <kuid:44179:60013>\n  1 <kuid2:44179:60014:2>\n}\nbroken \"unterminated\ncustom-tag hello\n";
+
+        internal static object Call(object target, string name, params object[] arguments)
+        {
+            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, arguments);
+        }
+
+        internal static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        // a CTET with the sample opened through File > Open's dialog
+        internal static CTET Open(string text, out string file)
+        {
+            file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "config.txt");
+            File.WriteAllText(file, text);
+            CTET tet = new CTET();
+            tet.Show();
+            typeof(CTET).GetField("m_openFileDialog", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tet, new OpenFileDialog { FileName = file });
+            Call(tet, "OpenFileOk", null, null);
+            return tet;
+        }
+
+        static Control[] Select(CTET tet, string path)
+        {
+            TreeNode node = tet.GetTreeView().Nodes[0];
+            foreach (string name in path.Split('/').Where(n => n.Length > 0)) node = node.Nodes.Cast<TreeNode>().First(n => n.Text == name);
+            tet.GetTreeView().SelectedNode = node;
+            return tet.GetGroupBox().Controls.Cast<Control>().ToArray();
+        }
+
+        [Fact]
+        public void OpenShowsTheTreeTheEditorsAndTheBrokenLine()
+        {
+            CTET tet = Open(Sample, out string file);
+            TreeNode root = tet.GetTreeView().Nodes[0];
+            Assert.Equal(new[] { "mesh-table", "kuid-table" }, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal("default", root.Nodes[0].Nodes[0].Text);
+            Assert.Equal(new[] { "line 19: broken \"unterminated" }, Field<ListBox>(tet, "m_txtErrorBox").Items.Cast<string>());
+            Control[] editors = Select(tet, "");
+            Assert.Equal("Gum tree", editors.OfType<GUIDoubleString>().First().GetTagValue().Text);
+            Assert.Equal("100", editors.OfType<GUIKUID>().Single().GetContentID().Text);
+            Assert.Equal("1960s", editors.OfType<GUIVector>().Single().GetValue().Split(',')[1]);
+            Assert.Equal("scenery", editors.OfType<ComboBox>().Single().Text);
+            Assert.Equal("hello", editors.OfType<GUIDoubleString>().Last().GetTagValue().Text);
+            Assert.Single(Select(tet, "kuid-table").OfType<GUIGenerator>());
+        }
+
+        [Fact]
+        public void SaveWritesTheChangedValueAndNotTheDeletedTag()
+        {
+            CTET tet = Open(Sample, out string file);
+            Control[] editors = Select(tet, "");
+            editors.OfType<GUIDoubleString>().First().GetTagValue().Text = "Red gum";
+            Assert.Equal(1, *((byte*)Module1.GetDataManager() + 485));
+            Button delete = editors.OfType<Button>().Last();
+            delete.PerformClick();
+            Call(tet, "SaveConfigFile");
+            string expected = Sample.Replace("Gum tree", "Red gum").Replace("broken \"unterminated\n", "").Replace("custom-tag hello\n", "");
+            CTET saved = Open(File.ReadAllText(file), out string copy);
+            Assert.Equal(Normalise(expected), Normalise(File.ReadAllText(file)));
+            string other = file + ".other.txt";
+            typeof(CTET).GetField("m_saveFileDialog", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tet, new SaveFileDialog { FileName = other });
+            Call(tet, "SaveFileOk", null, null);
+            Assert.Equal(File.ReadAllText(file), File.ReadAllText(other));
+        }
+
+        static string Normalise(string text)
+        {
+            return string.Join("\n", text.Replace("\r", "").Split('\n').Select(line => string.Join(" ", line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))));
+        }
+    }
+}
