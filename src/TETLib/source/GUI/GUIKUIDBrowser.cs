@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 namespace TET
 {
-	internal class GUIStringKUIDBrowser : GUIKUIDBrowser
+	internal partial class GUIStringKUIDBrowser : GUIKUIDBrowser
 	{
 		private TextBox m_label;
 
