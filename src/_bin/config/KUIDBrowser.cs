@@ -13,12 +13,6 @@ namespace TET
             m_filter.Items.AddRange(Module1.TADGetAssetKinds());
         }
 
-        // returns the entry of the localised string table at the given index
-        private static PString* GetStringEntry(int index)
-        {
-            std.NativeDataRecord* strings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
-            return (PString*)(*(int*)((byte*)strings + 4) + index * 4);
-        }
 
         private void InitializeComponent()
         {
@@ -54,7 +48,7 @@ namespace TET
             this.m_btnRefresh.Name = "m_btnRefresh";
             this.m_btnRefresh.Size = new System.Drawing.Size(80, 23);
             this.m_btnRefresh.TabIndex = 2;
-            this.m_btnRefresh.Text = Module1.TADGetPStringCStr(GetStringEntry(71));
+            this.m_btnRefresh.Text = Module1.TableText(71);
             this.m_btnRefresh.Click += new System.EventHandler(this.btnRefresh_Click);
             // 
             // m_KUIDList
@@ -70,7 +64,7 @@ namespace TET
             this.m_btnSelect.Name = "m_btnSelect";
             this.m_btnSelect.Size = new System.Drawing.Size(88, 24);
             this.m_btnSelect.TabIndex = 4;
-            this.m_btnSelect.Text = Module1.TADGetPStringCStr(GetStringEntry(72));
+            this.m_btnSelect.Text = Module1.TableText(72);
             this.m_btnSelect.Click += new System.EventHandler(this.btnSelect_Click);
             // 
             // m_btnNullKUID
@@ -79,7 +73,7 @@ namespace TET
             this.m_btnNullKUID.Name = "m_btnNullKUID";
             this.m_btnNullKUID.Size = new System.Drawing.Size(88, 24);
             this.m_btnNullKUID.TabIndex = 5;
-            this.m_btnNullKUID.Text = Module1.TADGetPStringCStr(GetStringEntry(73));
+            this.m_btnNullKUID.Text = Module1.TableText(73);
             this.m_btnNullKUID.Click += new System.EventHandler(this.btnNullKUID_Click);
             // 
             // m_btnClose
@@ -88,7 +82,7 @@ namespace TET
             this.m_btnClose.Name = "m_btnClose";
             this.m_btnClose.Size = new System.Drawing.Size(88, 24);
             this.m_btnClose.TabIndex = 6;
-            this.m_btnClose.Text = Module1.TADGetPStringCStr(GetStringEntry(74));
+            this.m_btnClose.Text = Module1.TableText(74);
             this.m_btnClose.Click += new System.EventHandler(this.btnClose_Click);
             // 
             // KUIDBrowser
@@ -103,7 +97,7 @@ namespace TET
             this.Controls.Add(this.m_txtSearch);
             this.Controls.Add(this.m_filter);
             this.Name = "KUIDBrowser";
-            this.Text = Module1.TADGetPStringCStr(GetStringEntry(70));
+            this.Text = Module1.TableText(70);
             this.Closing += new System.ComponentModel.CancelEventHandler(this.FormClosing);
             this.Load += new System.EventHandler(this.KUIDBrowser_Load);
             this.ResumeLayout(false);

@@ -43,12 +43,6 @@ namespace TET
             base.Dispose( disposing );
         }
 
-        // returns the entry of the localised string table at the given index
-        private static PString* GetStringEntry(int index)
-        {
-            std.NativeDataRecord* strings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
-            return (PString*)(*(int*)((byte*)strings + 4) + index * 4);
-        }
 
         private void InitializeComponent()
         {
@@ -65,7 +59,7 @@ namespace TET
             this.m_lblName.Name = "m_lblName";
             this.m_lblName.Size = new System.Drawing.Size(176, 24);
             this.m_lblName.TabIndex = 0;
-            this.m_lblName.Text = Module1.TADGetPStringCStr(GetStringEntry(61));
+            this.m_lblName.Text = Module1.TableText(61);
             // 
             // m_txtName
             // 
@@ -81,7 +75,7 @@ namespace TET
             this.m_lblUserID.Name = "m_lblUserID";
             this.m_lblUserID.Size = new System.Drawing.Size(176, 24);
             this.m_lblUserID.TabIndex = 2;
-            this.m_lblUserID.Text = Module1.TADGetPStringCStr(GetStringEntry(62));
+            this.m_lblUserID.Text = Module1.TableText(62);
             // 
             // m_txtUserID
             // 
@@ -98,7 +92,7 @@ namespace TET
             this.m_btnOK.Name = "m_btnOK";
             this.m_btnOK.Size = new System.Drawing.Size(88, 24);
             this.m_btnOK.TabIndex = 4;
-            this.m_btnOK.Text = Module1.TADGetPStringCStr(GetStringEntry(4));
+            this.m_btnOK.Text = Module1.TableText(4);
             //
             this.AcceptButton = this.m_btnOK;
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
@@ -109,7 +103,7 @@ namespace TET
             this.Controls.Add(this.m_txtName);
             this.Controls.Add(this.m_lblName);
             this.Name = "Preferences";
-            this.Text = Module1.TADGetPStringCStr(GetStringEntry(60));
+            this.Text = Module1.TableText(60);
             this.ResumeLayout(false);
         }
     }

@@ -30,12 +30,6 @@ namespace TET
             base.Dispose( disposing );
         }
 
-        // returns the entry of the localised string table at the given index
-        private static PString* GetStringEntry(int index)
-        {
-            std.NativeDataRecord* strings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
-            return (PString*)(*(int*)((byte*)strings + 4) + index * 4);
-        }
 
         private void InitializeComponent()
         {
@@ -50,7 +44,7 @@ namespace TET
             this.m_lblName.Name = "m_lblName";
             this.m_lblName.Size = new System.Drawing.Size(240, 24);
             this.m_lblName.TabIndex = 0;
-            this.m_lblName.Text = Module1.TADGetPStringCStr(GetStringEntry(24));
+            this.m_lblName.Text = Module1.TableText(24);
             // 
             // m_lblVersion
             // 
@@ -58,7 +52,7 @@ namespace TET
             this.m_lblVersion.Name = "m_lblVersion";
             this.m_lblVersion.Size = new System.Drawing.Size(240, 24);
             this.m_lblVersion.TabIndex = 1;
-            this.m_lblVersion.Text = Module1.TADGetPStringCStr(GetStringEntry(64)) + " " + Assembly.GetExecutingAssembly().GetName().Version;
+            this.m_lblVersion.Text = Module1.TableText(64) + " " + Assembly.GetExecutingAssembly().GetName().Version;
             // 
             // m_btnClose
             // 
@@ -67,7 +61,7 @@ namespace TET
             this.m_btnClose.Name = "m_btnClose";
             this.m_btnClose.Size = new System.Drawing.Size(88, 24);
             this.m_btnClose.TabIndex = 2;
-            this.m_btnClose.Text = Module1.TADGetPStringCStr(GetStringEntry(65));
+            this.m_btnClose.Text = Module1.TableText(65);
             //
             this.AcceptButton = this.m_btnClose;
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
@@ -76,7 +70,7 @@ namespace TET
             this.Controls.Add(this.m_lblVersion);
             this.Controls.Add(this.m_lblName);
             this.Name = "about";
-            this.Text = Module1.TADGetPStringCStr(GetStringEntry(63));
+            this.Text = Module1.TableText(63);
             this.ResumeLayout(false);
         }
     }

@@ -72,8 +72,7 @@ namespace TET
 			this.m_path.Size = new Size(180, 10);
 			this.m_path.TextChanged += new EventHandler(this.PathChanged);
 			this.m_browser = new Button();
-			NativeDataRecord* strings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
-			this.m_browser.Text = Module1.TADGetPStringCStr((Jet.PString*)*(int*)((byte*)strings + 4) + 75);
+			this.m_browser.Text = Module1.TableText(75);
 			this.m_browser.Location = new Point(340, 0);
 			this.m_browser.Size = new Size(75, 23);
 			this.m_browser.Click += new EventHandler(this.BrowseCallBack);
