@@ -37,6 +37,12 @@ namespace TET
             m_treeView.Nodes.Add(CreateTreeNode((Container*)config));
             m_treeView.ExpandAll();
             m_treeView.SelectedNode = m_treeView.Nodes[0];
+            if (m_nonCompulsoryTags == null) m_nonCompulsoryTags = (std.NativeTagList*)Module1.NewVector();
+            Module1.aro(m_nonCompulsoryTags);
+            Module1.ForEachTag((Container*)config, delegate (GUITag* tag, Container* container)
+            {
+                if (*(byte*)((nint)tag + 73) != 0) Module1.PushBack(m_nonCompulsoryTags, (int)tag);
+            });
             Module1.SetModifiedState(Module1.GetDataManager(), false);
         }
 
@@ -91,6 +97,12 @@ namespace TET
         void SaveConfigFile()
         {
             if (m_configFile == null) return;
+            // a new config has no folder yet
+            if (!Path.IsPathRooted(Module1.GetText(m_configFile, 4)))
+            {
+                m_saveFileDialog.ShowDialog();
+                return;
+            }
             File.WriteAllText(Module1.GetText(m_configFile, 4), Module1.WriteConfig((Container*)m_configFile, 0));
             Module1.SetModifiedState(Module1.GetDataManager(), false);
         }

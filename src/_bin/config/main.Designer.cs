@@ -136,7 +136,7 @@ namespace TET
             this.Controls.Add(viewportPanel);
             this.Controls.Add(splitter1);
             this.Controls.Add(m_treeView);
-            this.ClientSize = new System.Drawing.Size(1100, 700);
+            this.ClientSize = new System.Drawing.Size(1240, 720);
             this.Menu = m_mnuMainMenu;
             this.Text = Module1.TableText(24);
             this.Load += new EventHandler(this.FormLoadCallBack);
