@@ -72,7 +72,6 @@ namespace TET.Tests
             delete.PerformClick();
             Call(tet, "SaveConfigFile");
             string expected = Sample.Replace("Gum tree", "Red gum").Replace("broken \"unterminated\n", "").Replace("custom-tag hello\n", "");
-            CTET saved = Open(File.ReadAllText(file), out string copy);
             Assert.Equal(Normalise(expected), Normalise(File.ReadAllText(file)));
             string other = file + ".other.txt";
             typeof(CTET).GetField("m_saveFileDialog", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tet, new SaveFileDialog { FileName = other });
@@ -83,6 +82,36 @@ namespace TET.Tests
         static string Normalise(string text)
         {
             return string.Join("\n", text.Replace("\r", "").Split('\n').Select(line => string.Join(" ", line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))));
+        }
+
+        [Fact]
+        public void CopyCutAndPasteMoveAContainersTextThroughTheClipboard()
+        {
+            CTET tet = Open(Sample, out string file);
+            Select(tet, "mesh-table");
+            Call(tet, "Copy", null, null);
+            Assert.StartsWith("mesh-table\r\n{\r\n  default\r\n  {\r\n    mesh", (string)Clipboard.GetDataObject().GetData(DataFormats.Text));
+            Select(tet, "kuid-table");
+            Call(tet, "Cut", null, null);
+            Assert.Equal(new[] { "mesh-table" }, tet.GetTreeView().Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.True((bool)Call(tet, "IsAllowedToPaste", Clipboard.GetDataObject()));
+            Select(tet, "mesh-table/default");
+            Call(tet, "Paste", null, null);
+            Assert.Equal("kuid-table", tet.GetTreeView().Nodes[0].Nodes[0].Nodes[0].Nodes[0].Text);
+            Clipboard.SetDataObject("name \"unterminated");
+            Assert.False((bool)Call(tet, "IsAllowedToPaste", Clipboard.GetDataObject()));
+        }
+
+        [Fact]
+        public void TheReaderListsEachLineItCannotRead()
+        {
+            TETLib.Container* config = Module1.NewContainer("", null);
+            GUIErrorHandler* errors = Module1.NewErrorHandler();
+            Module1.ReadConfig("}\nkuid <kuid:1>\nname\n{\n  text \"two\nlines\"\n  open \"quote\n  after 1\nlonely\n", config, errors);
+            Assert.Equal(new[] { "line 1: }", "line 2: kuid <kuid:1>", "line 7: open \"quote", "line 9: lonely", "line 10: } name" }, Module1.GetErrors(errors));
+            TETLib.Container* name = Module1.GetChild(Module1.GetTagAt(config, 0));
+            Assert.Equal("two\nlines", Module1.GetText(Module1.GetTagAt(name, 0), 8));
+            Assert.Equal("after", Module1.GetText(Module1.GetTagAt(name, 1), 4));
         }
     }
 }

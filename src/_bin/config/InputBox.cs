@@ -15,6 +15,11 @@ namespace TET
         
         private System.ComponentModel.Container components;
 
+        public InputBox()
+        {
+            InitializeComponent();
+        }
+
         // returns either the value typed by the user, or null if the user canceled input via one of the buttons.
         public string GetValue() { return m_value; }
 
