@@ -14,8 +14,6 @@ namespace TET
         private System.Windows.Forms.TextBox m_txtUserID;
         private System.Windows.Forms.Button m_btnOK;
 
-        private System.ComponentModel.Container components;
-
         public Preferences()
         {
             InitializeComponent();
@@ -31,17 +29,6 @@ namespace TET
         }
 
         private static string PreferencesFile() { return Path.Combine(Module1.GetBinDirectory(), "preferences.txt"); }
-
-        protected override void Dispose( bool disposing )
-        {
-            if(disposing)
-            {
-                if( components != null )
-                    components.Dispose();
-            }
-
-            base.Dispose( disposing );
-        }
 
 
         private void InitializeComponent()

@@ -12,22 +12,9 @@ namespace TET
         private System.Windows.Forms.Label m_lblVersion;
         private System.Windows.Forms.Button m_btnClose;
 
-        private System.ComponentModel.Container components;
-
         public about()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose( bool disposing )
-        {
-            if(disposing)
-            {
-                if( components != null )
-                    components.Dispose();
-            }
-
-            base.Dispose( disposing );
         }
 
 
