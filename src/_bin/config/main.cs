@@ -113,7 +113,7 @@ namespace TET
         public System.Windows.Forms.CheckBox GetChkbAnimate() { return m_chkbAnimate; }
         public System.Windows.Forms.PictureBox GetBanner() { return m_pcbHeader; }
 
-        void SetCameraControlsState(bool state)
+        internal void SetCameraControlsState(bool state)
         {
             m_grbCameraControls.Visible = state;
 
