@@ -30,7 +30,7 @@ namespace TET
             KUIDBrowser browser = (KUIDBrowser)GCHandle.FromIntPtr(new IntPtr(*(int*)((nint)Module1.GetDataManager() + 268))).Target;
             while (tet.running)
             {
-                Module1.RenderFrame(tet.m_renderingData, tet.GetChkbAnimate().Checked);
+                Module1.RenderFrame(tet.m_renderingData, tet.m_isAnimated);
                 Application.DoEvents();
                 // typing in the KUID browser searches again once the count-down has run out
                 if (browser.GetCounter() > 0)

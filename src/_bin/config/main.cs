@@ -92,7 +92,7 @@ namespace TET
         int m_oldY;
 
         int m_splitterOldX;
-        bool m_isAnimated;
+        internal bool m_isAnimated;
         bool m_closing;
 
         bool m_msgBoxPoped;
