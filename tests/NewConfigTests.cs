@@ -36,6 +36,9 @@ namespace TET.Tests
             Assert.Equal(new[] { "traincar", "2.9", "0" }, editors.OfType<ComboBox>().Select(c => c.Text));
             Assert.Equal(new[] { "username", "category-class", "description" }, editors.OfType<GUIDoubleString>().Select(d => d.GetTagName().Text));
             Assert.Equal(0, *((byte*)Module1.GetDataManager() + 485));
+            editors.OfType<ComboBox>().Last().Text = "1";
+            Assert.Equal(1, *((byte*)Module1.GetDataManager() + 485));
+            Module1.SetModifiedState(Module1.GetDataManager(), false);
             editors.OfType<GUIDoubleString>().First().GetTagValue().Text = "Box van";
             Assert.Equal(1, *((byte*)Module1.GetDataManager() + 485));
             Control categoryClass = editors.OfType<GUIDoubleString>().ElementAt(1);
