@@ -156,10 +156,7 @@ internal partial class Module1
 
     internal static unsafe GUIDataManager* ConstructGuiDataManager(GUIDataManager* manager)
     {
-        for (int offset = 0; offset < 488; offset += 4)
-        {
-            *(int*)((nint)manager + offset) = 0;
-        }
+        ZeroNative(manager, 488);
         foreach (int slot in new int[] { 268, 272, 280 })
         {
             *(int*)((nint)manager + slot) = (int)((IntPtr)GCHandle.Alloc(null)).ToPointer();
@@ -216,12 +213,16 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe void* NewVector()
+    internal static unsafe void* ZeroNative(void* memory, int size)
     {
-        int* vector = (int*)operator_new(16u);
-        vector[0] = vector[1] = vector[2] = vector[3] = 0;
-        return vector;
+        for (int offset = 0; offset < size; offset += 4)
+        {
+            *(int*)((nint)memory + offset) = 0;
+        }
+        return memory;
     }
+
+    internal static unsafe void* NewVector() { return ZeroNative(operator_new(16u), 16); }
 
     // the entry of the string table at the given index
     internal static unsafe string TableText(int index)

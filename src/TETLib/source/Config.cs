@@ -33,14 +33,12 @@ internal partial class Module1
 
     internal static unsafe GUITag* ConstructGuiTag(GUITag* tag)
     {
-        for (int offset = 0; offset < 112; offset += 4) *(int*)((nint)tag + offset) = 0;
-        return tag;
+        return (GUITag*)ZeroNative(tag, 112);
     }
 
     internal static unsafe Container* NewContainer(string name, Container* parent)
     {
-        Container* container = (Container*)operator_new(44u);
-        for (int offset = 0; offset < 44; offset += 4) *(int*)((nint)container + offset) = 0;
+        Container* container = (Container*)ZeroNative(operator_new(44u), 44);
         AssignPString((PString*)((nint)container + 4), name);
         *(int*)((nint)container + 24) = (int)parent;
         return container;
@@ -180,9 +178,7 @@ internal partial class Module1
 
     internal static unsafe GUIErrorHandler* NewErrorHandler()
     {
-        GUIErrorHandler* errors = (GUIErrorHandler*)operator_new(24u);
-        for (int offset = 0; offset < 24; offset += 4) *(int*)((nint)errors + offset) = 0;
-        return errors;
+        return (GUIErrorHandler*)ZeroNative(operator_new(24u), 24);
     }
 
     internal static unsafe void FreeErrorHandler(GUIErrorHandler* errors)

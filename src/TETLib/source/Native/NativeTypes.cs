@@ -57,10 +57,10 @@ namespace Jet
 
 namespace TETLib
 {
-    // +4 name, +8 value, +12 quoted flag, +16 editor type, +20 parent container
+    // the offsets of a tag and a container are listed in src/TETLib/source/Config.cs
     [StructLayout(LayoutKind.Sequential, Size = 112)] internal struct Tag { }
-    // +4 name, +8 tags, +24 child containers, +40 parent, +44 tree node, +48 template
-    [StructLayout(LayoutKind.Sequential, Size = 56)] internal struct Container { }
+    [StructLayout(LayoutKind.Sequential, Size = 44)] internal struct Container { }
+    // an error of a GUIErrorHandler (+8 its list): a PString
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ListElement { }
     [StructLayout(LayoutKind.Sequential, Size = 488)] internal struct DataManager { }
 }
@@ -73,7 +73,7 @@ namespace TET
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct TetHandleSlot { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct eo { }
 
-    [StructLayout(LayoutKind.Sequential, Size = 56)]
+    [StructLayout(LayoutKind.Sequential, Size = 44)]
     internal unsafe struct GUIContainer
     {
         public void DeleteElementArray(System.Windows.Forms.Button button) { fixed (GUIContainer* c = &this) Module1.RemoveButtonCallback(c, button); }
