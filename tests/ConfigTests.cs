@@ -54,7 +54,7 @@ namespace TET.Tests
             Assert.Equal(new[] { "line 19: broken \"unterminated" }, Field<ListBox>(tet, "m_txtErrorBox").Items.Cast<string>());
             Control[] editors = Select(tet, "");
             Assert.Equal("Gum tree", editors.OfType<GUIDoubleString>().First().GetTagValue().Text);
-            Assert.Equal("100", editors.OfType<GUIKUID>().Single().GetContentID().Text);
+            Assert.Equal("100", editors.OfType<GUIStringKUID>().Single().GetContentID().Text);
             Assert.Equal("1960s", editors.OfType<GUIVector>().Single().GetValue().Split(',')[1]);
             Assert.Equal("scenery", editors.OfType<ComboBox>().Single().Text);
             Assert.Equal("hello", editors.OfType<GUIDoubleString>().Last().GetTagValue().Text);

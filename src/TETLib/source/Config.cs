@@ -9,7 +9,7 @@ using TETLib;
 
 // The config model: a Container holds its tags in file order; a tag that names a child container points at it.
 // Tag: +4 name, +8 value, +12 quoted, +16 editor type, +20 parent container, +24 editor control,
-//      +28 child container, +32 template tag, +36 delete button, +40 kind filter or file data type, +73 non-compulsory.
+//      +28 child container, +36 delete button, +40 kind filter or file data type, +73 non-compulsory.
 // Container: +4 name (the file's path for the root), +8 tags, +24 parent, +28 tree node, +32 template container,
 //      +36 the tag that names it, +40 its GUIGenerator.
 internal partial class Module1
@@ -317,7 +317,6 @@ internal partial class Module1
             GUITag* tag = GetTagAt(container, index);
             if (*(int*)((nint)tag + 24) != 0) continue;
             GUITag* templateTag = FindTag(template, GetText(tag, 4));
-            *(int*)((nint)tag + 32) = (int)templateTag;
             if (GetChild(tag) != null)
             {
                 *(int*)((nint)GetChild(tag) + 32) = templateTag != null ? *(int*)((nint)templateTag + 28) : 0;
