@@ -206,24 +206,24 @@ internal partial class Module1
     internal static unsafe string WriteConfig(Container* container, int depth)
     {
         StringBuilder text = new StringBuilder();
-        string indent = new string(' ', depth * 2);
-        for (uint index = 0; index < GetTagCount(container); index++)
-        {
-            GUITag* tag = GetTagAt(container, index);
-            ReadTagFromEditor(tag);
-            string name = GetText(tag, 4);
-            string value = GetText(tag, 8);
-            if (GetChild(tag) != null)
-            {
-                text.Append(indent + name + "\r\n" + indent + "{\r\n" + WriteConfig(GetChild(tag), depth + 1) + indent + "}\r\n");
-            }
-            else if (*(byte*)((nint)tag + 73) == 0 || value.Length != 0)
-            {
-                bool quoted = *(byte*)((nint)tag + 12) != 0 || value.Length == 0 || value.IndexOfAny(new char[] { ' ', '\t', '\n' }) >= 0;
-                text.Append(indent + name.PadRight(30 - indent.Length) + " " + (quoted ? "\"" + value + "\"" : value) + "\r\n");
-            }
-        }
+        for (uint index = 0; index < GetTagCount(container); index++) text.Append(WriteTag(GetTagAt(container, index), depth));
         return text.ToString();
+    }
+
+    // a tag's line, or a child container with its tags; an empty non-compulsory tag is left out
+    internal static unsafe string WriteTag(GUITag* tag, int depth)
+    {
+        string indent = new string(' ', depth * 2);
+        ReadTagFromEditor(tag);
+        string name = GetText(tag, 4);
+        string value = GetText(tag, 8);
+        if (GetChild(tag) != null)
+        {
+            return indent + name + "\r\n" + indent + "{\r\n" + WriteConfig(GetChild(tag), depth + 1) + indent + "}\r\n";
+        }
+        if (*(byte*)((nint)tag + 73) != 0 && value.Length == 0) return "";
+        bool quoted = *(byte*)((nint)tag + 12) != 0 || value.Length == 0 || value.IndexOfAny(new char[] { ' ', '\t', '\n' }) >= 0;
+        return indent + name.PadRight(30 - indent.Length) + " " + (quoted ? "\"" + value + "\"" : value) + "\r\n";
     }
 
     internal static unsafe void FreeTag(GUITag* tag)

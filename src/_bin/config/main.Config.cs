@@ -90,8 +90,8 @@ namespace TET
         {
             if (m_currentlySelectedContainer == null) return;
             Container* container = (Container*)m_currentlySelectedContainer;
-            string indent = Module1.GetTag(container) == null ? "" : Module1.GetText(container, 4) + "\r\n{\r\n";
-            Module1.AssignPString(m_clipBoard, indent + Module1.WriteConfig(container, indent.Length == 0 ? 0 : 1) + (indent.Length == 0 ? "" : "}\r\n"));
+            GUITag* tag = (GUITag*)Module1.GetTag(container);
+            Module1.AssignPString(m_clipBoard, tag == null ? Module1.WriteConfig(container, 0) : Module1.WriteTag(tag, 0));
         }
 
         void SaveConfigFile()
