@@ -33,16 +33,9 @@ namespace TET
             m_treeView.Nodes.Clear();
             if (m_configFile != null) Module1.FreeContainer((Container*)m_configFile);
             SetConfigContainer(config);
-            m_possibility = (TagContainer*)((nint)config + 32);
             m_treeView.Nodes.Add(CreateTreeNode((Container*)config));
             m_treeView.ExpandAll();
             m_treeView.SelectedNode = m_treeView.Nodes[0];
-            if (m_nonCompulsoryTags == null) m_nonCompulsoryTags = (std.NativeTagList*)Module1.NewVector();
-            Module1.aro(m_nonCompulsoryTags);
-            Module1.ForEachTag((Container*)config, delegate (GUITag* tag, Container* container)
-            {
-                if (*(byte*)((nint)tag + 73) != 0) Module1.PushBack(m_nonCompulsoryTags, (int)tag);
-            });
             Module1.SetModifiedState(Module1.GetDataManager(), false);
         }
 
@@ -74,15 +67,6 @@ namespace TET
             m_groupBox.Text = node.Text;
             Module1.ShowTags(m_groupBox, container);
             UpdateClipBoard(null, null);
-            // the child containers that the template allows here
-            if (m_currentSubPossibilities == null) m_currentSubPossibilities = (std.NativeSubPossibilityList*)Module1.NewVector();
-            Module1.apl(m_currentSubPossibilities);
-            Container* template = (Container*)*(int*)((nint)container + 32);
-            for (uint index = 0; template != null && index < Module1.GetTagCount(template); index++)
-            {
-                Container* child = Module1.GetChild(Module1.GetTagAt(template, index));
-                if (child != null) Module1.PushBack(m_currentSubPossibilities, (int)child);
-            }
         }
 
         // the selected container's text, for Copy
