@@ -47,7 +47,7 @@ internal partial class Module1
     static unsafe void DrawViewport(RenderingData* renderingData, Graphics graphics)
     {
         PString* mesh = (PString*)((nint)renderingData + 4);
-        if (*(int*)mesh == 0) return;
+        if (TADGetPStringCStr(mesh).Length == 0) return;
         Rectangle bounds = Viewport(renderingData).ClientRectangle;
         bounds.Inflate(-12, -12);
         graphics.Clear(Color.FromArgb(24, 28, 36));

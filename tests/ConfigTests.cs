@@ -98,6 +98,11 @@ namespace TET.Tests
             Select(tet, "mesh-table/default");
             Call(tet, "Paste", null, null);
             Assert.Equal("kuid-table", tet.GetTreeView().Nodes[0].Nodes[0].Nodes[0].Nodes[0].Text);
+            // a container pasted into the numbered kuid-table: a row's delete frees its tag once
+            Select(tet, "mesh-table/default/kuid-table");
+            Call(tet, "Paste", null, null);
+            Select(tet, "mesh-table/default/kuid-table").OfType<Button>().First().PerformClick();
+            Assert.NotEqual((int)Module1.operator_new(112u), (int)Module1.operator_new(112u));
             Clipboard.SetDataObject("name \"unterminated");
             Assert.False((bool)Call(tet, "IsAllowedToPaste", Clipboard.GetDataObject()));
         }
@@ -107,11 +112,12 @@ namespace TET.Tests
         {
             TETLib.Container* config = Module1.NewContainer("", null);
             GUIErrorHandler* errors = Module1.NewErrorHandler();
-            Module1.ReadConfig("}\nkuid <kuid:1>\nname\n{\n  text \"two\nlines\"\n  open \"quote\n  after 1\nlonely\n", config, errors);
+            Module1.ReadConfig("}\nkuid <kuid:1>\nname\n{\n  text \"two\nlines\"\n  open \"quote\n  after \"1\"\nlonely\n", config, errors);
             Assert.Equal(new[] { "line 1: }", "line 2: kuid <kuid:1>", "line 7: open \"quote", "line 9: lonely", "line 10: } name" }, Module1.GetErrors(errors));
             TETLib.Container* name = Module1.GetChild(Module1.GetTagAt(config, 0));
             Assert.Equal("two\nlines", Module1.GetText(Module1.GetTagAt(name, 0), 8));
             Assert.Equal("after", Module1.GetText(Module1.GetTagAt(name, 1), 4));
+            Assert.Equal("1", Module1.GetText(Module1.GetTagAt(name, 1), 8));
         }
     }
 }

@@ -9,9 +9,9 @@ namespace TET.Tests
     public unsafe class NewConfigTests
     {
         // File > New with the dialog answered by a click on the given button after choosing the kind
-        static CTET New(string kind, string button)
+        static CTET New(string kind, string button, CTET tet = null)
         {
-            CTET tet = new CTET();
+            tet = tet ?? new CTET();
             tet.Show();
             Timer answer = new Timer { Interval = 50 };
             answer.Tick += delegate
@@ -53,6 +53,18 @@ namespace TET.Tests
             CTET opened = ConfigTests.Open(saved, out string copy);
             ConfigTests.Call(opened, "SaveConfigFile");
             Assert.Equal(saved, File.ReadAllText(copy));
+        }
+
+        [Fact]
+        public void NewAfterAnOpenStartsWithoutTheOldErrorsAndMesh()
+        {
+            CTET tet = ConfigTests.Open(ConfigTests.Sample, out string file);
+            Module1.LoadRenderingMesh(tet.m_renderingData, "tree.im");
+            tet.SetCameraControlsState(true);
+            New("scenery", "m_btnOK", tet);
+            Assert.Empty(ConfigTests.Field<ListBox>(tet, "m_txtErrorBox").Items);
+            Assert.Equal("", Module1.TADGetPStringCStr((Jet.PString*)((byte*)tet.m_renderingData + 4)));
+            Assert.False(tet.GetCameraGroupBox().Visible);
         }
 
         [Fact]

@@ -141,7 +141,7 @@ internal partial class Module1
                 if (close != value.Length - 1)
                 {
                     AddError(errors, error);
-                    if (close < 0) index = first;
+                    index = first;
                     continue;
                 }
                 value = value.Substring(1, close - 1);

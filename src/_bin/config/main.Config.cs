@@ -31,6 +31,9 @@ namespace TET
             m_currentlySelectedContainer = null;
             m_groupBox.Controls.Clear();
             m_treeView.Nodes.Clear();
+            m_txtErrorBox.Items.Clear();
+            Module1.LoadRenderingMesh(m_renderingData, "");
+            SetCameraControlsState(false);
             if (m_configFile != null) Module1.FreeContainer((Container*)m_configFile);
             SetConfigContainer(config);
             m_treeView.Nodes.Add(CreateTreeNode((Container*)config));
@@ -44,14 +47,13 @@ namespace TET
             Container* config = Module1.NewContainer(Path.GetFullPath(file), null);
             GUIErrorHandler* errors = Module1.NewErrorHandler();
             Module1.ReadConfig(File.ReadAllText(file), config, errors);
-            m_txtErrorBox.Items.Clear();
-            m_txtErrorBox.Items.AddRange(Module1.GetErrors(errors));
-            Module1.FreeErrorHandler(errors);
             GUITag* kind = Module1.FindTag(config, "kind");
             GUITag* kindTemplate = kind != null ? Module1.FindTag(Module1.GetTemplates(), Module1.GetText(kind, 8)) : null;
             *(int*)((nint)config + 32) = kindTemplate != null ? *(int*)((nint)kindTemplate + 28) : 0;
             Module1.LoadGuiContainer((GUIContainer*)config, (TagContainer*)((nint)config + 32), true);
             ShowConfig((GUIContainer*)config);
+            m_txtErrorBox.Items.AddRange(Module1.GetErrors(errors));
+            Module1.FreeErrorHandler(errors);
             SetDeleteButtonCallBacks(m_configFile);
             SetComboBoxCallBack();
             SetModificationCallBack(config);
@@ -157,12 +159,10 @@ namespace TET
             {
                 Button delete = Module1.GetHandleTarget<Button>(tag, 36);
                 GUIGenerator generator = Module1.GetGenerator(container);
-                if (generator != null) generator.HookDeleteButton(delete);
-                else
-                {
-                    delete.Click -= DeleteButtonCallBack;
-                    delete.Click += DeleteButtonCallBack;
-                }
+                // the generator made while the container was numbered lets go of the button once it is not
+                Module1.GetHandleTarget<GUIGenerator>(container, 40)?.HookDeleteButton(delete, generator != null);
+                delete.Click -= DeleteButtonCallBack;
+                if (generator == null) delete.Click += DeleteButtonCallBack;
                 GUIVector vector = Module1.GetHandleTarget<Control>(tag, 24) as GUIVector;
                 if (vector == null) return;
                 foreach (Control control in vector.Controls)

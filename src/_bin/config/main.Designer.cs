@@ -11,7 +11,7 @@ namespace TET
         public CTET()
         {
             InitializeComponent();
-            m_renderingData = (RenderingData*)Module1.operator_new(16u);
+            m_renderingData = (RenderingData*)Module1.ZeroNative(Module1.operator_new(16u), 16);
             *(int*)m_renderingData = (int)((IntPtr)GCHandle.Alloc(m_viewportPictBox)).ToPointer();
             m_clipBoard = Module1.ResetHandle((PString*)Module1.operator_new(4u));
             m_inputBox = new InputBox();

@@ -301,10 +301,10 @@ namespace TET
             m_generateLabel.Text = string.Format(Module1.TableText(41), count);
         }
 
-        public void HookDeleteButton(Button delete)
+        public void HookDeleteButton(Button delete, bool hook)
         {
             delete.Click -= DeleteTagArrayButtonCallBack;
-            delete.Click += DeleteTagArrayButtonCallBack;
+            if (hook) delete.Click += DeleteTagArrayButtonCallBack;
         }
     }
 }

@@ -149,7 +149,7 @@ namespace std
         [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct iterator { }
         [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct const_iterator { }
     }
-    // left +0, parent +4, right +8; X: flag +20, value +21; Y, Z, Ab: colour +32, flag +33
+    // left +0, right +4, parent +8; X: flag +20, value +21; Y, Z, Ab: colour +32, flag +33
     internal struct XTreeBase { [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct _Node { } }
     internal struct YTreeBase { [StructLayout(LayoutKind.Sequential, Size = 36)] internal struct _Node { } }
     internal struct ZTreeBase { [StructLayout(LayoutKind.Sequential, Size = 36)] internal struct _Node { } }
