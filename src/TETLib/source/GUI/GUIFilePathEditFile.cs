@@ -12,10 +12,11 @@ namespace TET
 			return Path.Combine(Module1.GetConfigDirectory((TETLib.Container*)*(int*)((nint)this.m_parent + 20)), file);
 		}
 
-		// opens the file with the system's program for it
+		// opens the file with the system's program for it: on Unix through the desktop's opener
 		private void Edit()
 		{
-			Process.Start(this.FullPath(this.m_path.Text));
+			if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "\"" + this.FullPath(this.m_path.Text) + "\"");
+			else Process.Start(this.FullPath(this.m_path.Text));
 		}
 
 		// creates the file (empty) named in the box, or after the tag, in the config's folder
