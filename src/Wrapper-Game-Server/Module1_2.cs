@@ -227,10 +227,6 @@ internal partial class Module1
     internal static unsafe Jet.PString* AssignShared(Jet.PString* str, Jet.PString* otherString)
     {
         uint current = (uint)(*(int*)str);
-        if (current != 0U)
-        {
-            ReleaseCachedString((Jet.PStringCache*)*(int*)stringCache, (Jet.PStringCache.Node*)current);
-        }
         Jet.PStringCache.Node* node = (Jet.PStringCache.Node*)(*(int*)otherString);
         Jet.PStringCache* cache = (Jet.PStringCache*)(*(int*)stringCache);
         if (node != null)
@@ -239,6 +235,10 @@ internal partial class Module1
             *(int*)((IntPtr)node + 16) += 1;
             *(int*)((IntPtr)cache + 4) += 1;
             UnlockStringCache(cache);
+        }
+        if (current != 0U)
+        {
+            ReleaseCachedString((Jet.PStringCache*)*(int*)stringCache, (Jet.PStringCache.Node*)current);
         }
         *(int*)str = (int)node;
         return str;

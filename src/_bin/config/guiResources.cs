@@ -70,6 +70,7 @@ namespace TET
             {
                 if (!constructed) Module1.delete((void*)allocated);
             }
+            if (m_kuid != null) Module1.delete((void*)m_kuid);
             m_kuid = copy;
 
             SetKUID(Module1.GetKUIDUserID(kuid), (int)Module1.GetKUIDContentID(kuid), (int)Module1.GetKUIDVersion(kuid));  
@@ -94,7 +95,7 @@ namespace TET
         public void ReleaseKuidState()
         {
             GC.SuppressFinalize(this);
-            Dispose(false);
+            Dispose(true);
         }
         #endregion
     }
@@ -127,7 +128,7 @@ namespace TET
         public void ReleaseFilePathState()
         {
             GC.SuppressFinalize(this);
-            Dispose(false);
+            Dispose(true);
         }
         #endregion
     }

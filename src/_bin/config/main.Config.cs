@@ -29,6 +29,7 @@ namespace TET
         internal void ShowConfig(GUIContainer* config)
         {
             m_currentlySelectedContainer = null;
+            Module1.DisposeLabels(m_groupBox);
             m_groupBox.Controls.Clear();
             m_treeView.Nodes.Clear();
             m_txtErrorBox.Items.Clear();

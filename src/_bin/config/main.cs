@@ -139,6 +139,7 @@ namespace TET
 
         void TreeViewSelect(Object sender, System.Windows.Forms.TreeViewEventArgs e) 
         {
+            Module1.DisposeLabels(m_groupBox);
             m_groupBox.Controls.Clear();
             System.Windows.Forms.TreeNode node = m_treeView.SelectedNode;
             SelectTreeNode(node); 
@@ -331,7 +332,7 @@ namespace TET
         public void ReleaseNativeState()
         {
             GC.SuppressFinalize(this);
-            Dispose(false);
+            Dispose(true);
         }
         #endregion
     }

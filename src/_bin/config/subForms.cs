@@ -81,7 +81,7 @@ namespace TET
         public void ReleaseBrowserState()
         {
             GC.SuppressFinalize(this);
-            Dispose(false);
+            Dispose(true);
         }
         #endregion
     }

@@ -147,6 +147,7 @@ internal partial class Module1
     // the editors of the container's tags, a row each, with their delete buttons
     internal static unsafe void ShowTags(GroupBox box, Container* container)
     {
+        DisposeLabels(box);
         box.Controls.Clear();
         int y = 20;
         GUIGenerator generator = GetGenerator(container);
@@ -177,6 +178,12 @@ internal partial class Module1
             box.Controls.Add(delete);
             y += RowHeight;
         }
+    }
+
+    // the rows' name labels, made anew by each ShowTags
+    internal static void DisposeLabels(Control box)
+    {
+        for (int index = box.Controls.Count - 1; index >= 0; index--) if (box.Controls[index] is Label) box.Controls[index].Dispose();
     }
 
     internal static unsafe void RemoveButtonCallback(GUIContainer* container, Button button)
