@@ -64,43 +64,43 @@ internal partial class Module1
     internal static unsafe void IncrementAbIterator(std.AbContainer.const_iterator* iterator) { IncrementTreeIterator(iterator, 33); }
 
     // vector<TagContainer>::clear
-    internal static unsafe void apl(std.NativeSubPossibilityList* vector)
+    internal static unsafe void ClearTagContainers(std.NativeSubPossibilityList* vector)
     {
         for (int current = *(int*)((nint)vector + 4); current != *(int*)((nint)vector + 8); current += 4)
         {
-            bme((TagContainer*)current, 0u);
+            DestroyTagContainer((TagContainer*)current, 0u);
         }
         *(int*)((nint)vector + 8) = *(int*)((nint)vector + 4);
     }
 
     // vector<ListElement*>::clear
-    internal static unsafe void apo(std.en* vector) { *(int*)((nint)vector + 8) = *(int*)((nint)vector + 4); }
+    internal static unsafe void ClearListElements(std.en* vector) { *(int*)((nint)vector + 8) = *(int*)((nint)vector + 4); }
 
     // vector<Tag*>::clear
-    internal static unsafe void aro(std.NativeTagList* vector) { *(int*)((nint)vector + 8) = *(int*)((nint)vector + 4); }
+    internal static unsafe void ClearTagList(std.NativeTagList* vector) { *(int*)((nint)vector + 8) = *(int*)((nint)vector + 4); }
 
     // TagContainer destructor: it only points at its template container
-    internal static unsafe void bme(TagContainer* container, uint flags)
+    internal static unsafe void DestroyTagContainer(TagContainer* container, uint flags)
     {
         *(int*)container = 0;
         if ((flags & 1u) != 0u) operator_delete(container);
     }
 
     // TagContainer copy constructor
-    internal static unsafe TagContainer* bmy(TagContainer* container, TagContainer* other)
+    internal static unsafe TagContainer* CopyTagContainer(TagContainer* container, TagContainer* other)
     {
         *(int*)container = *(int*)other;
         return container;
     }
 
     // list node destructor
-    internal static unsafe void bky(std.ec._Node* node, uint flags)
+    internal static unsafe void DestroyListNode(std.ec._Node* node, uint flags)
     {
         if ((flags & 1u) != 0u) operator_delete(node);
     }
 
     // std::string::c_str: the text stands in the string up to 15 characters, else behind a pointer
-    internal static unsafe sbyte* biu(std.bt* str)
+    internal static unsafe sbyte* StringCStr(std.bt* str)
     {
         return *(uint*)((nint)str + 24) < 16u ? (sbyte*)((nint)str + 4) : (sbyte*)*(int*)((nint)str + 4);
     }

@@ -165,7 +165,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetErrorMessage(std.logic_error* error)
     {
-        return biu((std.bt*)((IntPtr)error + 12));
+        return StringCStr((std.bt*)((IntPtr)error + 12));
     }
 
     internal static unsafe void* AllocateMemory(uint size)
@@ -330,7 +330,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyNode(std.ef* allocator, std.ec._Node* node)
     {
-        bky(node, 0U);
+        DestroyListNode(node, 0U);
     }
 
     internal static unsafe void AssignNodePointer(std.eg* allocator, std.ec._Node** node, std.ec._Node** value)
@@ -439,7 +439,7 @@ internal partial class Module1
             }
             if (count == 0)
             {
-                apl(target);
+                ClearTagContainers(target);
                 return target;
             }
             uint first = (uint)(*(int*)((IntPtr)target + 4));
@@ -461,7 +461,7 @@ internal partial class Module1
                 {
                     do
                     {
-                        bme(current, 0U);
+                        DestroyTagContainer(current, 0U);
                         current = (TagContainer*)((IntPtr)current + 4);
                     }
                     while (current != oldLast);
@@ -503,7 +503,7 @@ internal partial class Module1
                 {
                     do
                     {
-                        bme(current, 0U);
+                        DestroyTagContainer(current, 0U);
                         current = (TagContainer*)((IntPtr)current + 4);
                     }
                     while (current != last);
@@ -608,7 +608,7 @@ internal partial class Module1
             }
             if (count == 0)
             {
-                apo(target);
+                ClearListElements(target);
                 return target;
             }
             uint first = (uint)(*(int*)((IntPtr)target + 4));
@@ -779,7 +779,7 @@ internal partial class Module1
             int offset = (int)dest - (int)first;
             do
             {
-                bmy((TagContainer*)(offset + (int)current), current);
+                CopyTagContainer((TagContainer*)(offset + (int)current), current);
                 current = (TagContainer*)((IntPtr)current + 4);
             }
             while (current != last);
@@ -813,7 +813,7 @@ internal partial class Module1
 
     internal static unsafe void InternString(Jet.PString* str)
     {
-        *(int*)str = (int)bmr(*(int*)stringCache, *(int*)str);
+        *(int*)str = (int)InternCachedString(*(int*)stringCache, *(int*)str);
     }
 
     internal static unsafe TET.WindowStats* GetWindowStats(TET.GUIDataManager* manager)
@@ -888,7 +888,7 @@ internal partial class Module1
             }
             if (count == 0)
             {
-                aro(target);
+                ClearTagList(target);
                 return target;
             }
             uint first = (uint)(*(int*)((IntPtr)target + 4));

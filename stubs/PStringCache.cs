@@ -59,7 +59,7 @@ internal partial class Module1
     }
 
     // the cached node that holds the same text as the given one
-    internal static unsafe int bmr(int cache, int node)
+    internal static unsafe int InternCachedString(int cache, int node)
     {
         lock (m_cachedNodes) return node == 0 ? 0 : m_cachedNodes[NodeText((Jet.PStringCache.Node*)node)];
     }
