@@ -8,7 +8,7 @@ using TETLib;
 
 internal partial class Module1
 {
-	internal unsafe static void FreeVector(std.ContainerVector* vector)
+	internal unsafe static void FreeVector(std.ComboVector* vector)
 	{
 		uint num = (uint)(*(int*)((nint)vector + 4));
 		if (num != 0u)
@@ -20,7 +20,7 @@ internal partial class Module1
 		*(int*)((nint)vector + 12) = 0;
 	}
 
-	internal unsafe static void CopyTextBoxHandles(GiHandle* _First, GiHandle* _Last, GiHandle* _Val)
+	internal unsafe static void CopyTextBoxHandles(TextBoxHandleSlot* _First, TextBoxHandleSlot* _Last, TextBoxHandleSlot* _Val)
 	{
 		if (_First != _Last)
 		{
@@ -58,7 +58,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void AllocTextBoxHandle(std.NativeSwapHelperD* helper, GiHandle* _Ptr, GiHandle* _Val)
+	internal unsafe static void AllocTextBoxHandle(std.TextBoxHandleAllocator* helper, TextBoxHandleSlot* _Ptr, TextBoxHandleSlot* _Val)
 	{
 		if (_Ptr != null)
 		{
@@ -68,7 +68,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void FreeTextBoxHandle(std.NativeSwapHelperD* helper, GiHandle* _Ptr)
+	internal unsafe static void FreeTextBoxHandle(std.TextBoxHandleAllocator* helper, TextBoxHandleSlot* _Ptr)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -76,7 +76,7 @@ internal partial class Module1
 		*(int*)_Ptr = 0;
 	}
 
-	internal unsafe static void AllocButtonHandle(std.NativeSwapHelperE* helper, ButtonHandleSlot* _Ptr, ButtonHandleSlot* _Val)
+	internal unsafe static void AllocButtonHandle(std.ButtonHandleAllocator* helper, ButtonHandleSlot* _Ptr, ButtonHandleSlot* _Val)
 	{
 		if (_Ptr != null)
 		{
@@ -86,7 +86,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void FreeButtonHandle(std.NativeSwapHelperE* helper, ButtonHandleSlot* _Ptr)
+	internal unsafe static void FreeButtonHandle(std.ButtonHandleAllocator* helper, ButtonHandleSlot* _Ptr)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -94,7 +94,7 @@ internal partial class Module1
 		*(int*)_Ptr = 0;
 	}
 
-	internal unsafe static GiHandle* CopyTextBoxesForward(GiHandle* _First, GiHandle* _Last, GiHandle* _Dest, std.forward_iterator_tag forwardTag, std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
+	internal unsafe static TextBoxHandleSlot* CopyTextBoxesForward(TextBoxHandleSlot* _First, TextBoxHandleSlot* _Last, TextBoxHandleSlot* _Dest, std.forward_iterator_tag forwardTag, std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
 	{
 		if (_First != _Last)
 		{
@@ -136,7 +136,7 @@ internal partial class Module1
 		return _Dest;
 	}
 
-	internal unsafe static GiHandle* CopyTextBoxesBackward(GiHandle* _First, GiHandle* _Last, GiHandle* _Dest, std.forward_iterator_tag forwardTag, std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
+	internal unsafe static TextBoxHandleSlot* CopyTextBoxesBackward(TextBoxHandleSlot* _First, TextBoxHandleSlot* _Last, TextBoxHandleSlot* _Dest, std.forward_iterator_tag forwardTag, std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
 	{
 		if (_First != _Last)
 		{
@@ -246,7 +246,7 @@ internal partial class Module1
 		*(int*)_Ptr = 0;
 	}
 
-	internal unsafe static Label GetLabel2(LabelHandleSlot* _Ptr)
+	internal unsafe static Label GetLabelTarget(LabelHandleSlot* _Ptr)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -332,9 +332,9 @@ internal partial class Module1
 		return (TETLib.Tag**)((_Count * 4) + (nint)_Ptr);
 	}
 
-	internal unsafe static std.SequenceIterator* GetBeginIterator(std.GiVector* _this, std.SequenceIterator* _Result)
+	internal unsafe static std.TextBoxIterator* GetBeginIterator(std.TextBoxVector* _this, std.TextBoxIterator* _Result)
 	{
-		GiHandle* _First = (GiHandle*)*(int*)((nint)_this + 4);
+		TextBoxHandleSlot* _First = (TextBoxHandleSlot*)*(int*)((nint)_this + 4);
 		*(int*)_Result = 0;
 		if ((nuint)(nint)_First > (uint)(*(int*)((nint)_this + 8)))
 		{
@@ -345,9 +345,9 @@ internal partial class Module1
 		return _Result;
 	}
 
-	internal unsafe static std.SequenceIterator* GetEndIterator(std.GiVector* _this, std.SequenceIterator* _Result)
+	internal unsafe static std.TextBoxIterator* GetEndIterator(std.TextBoxVector* _this, std.TextBoxIterator* _Result)
 	{
-		GiHandle* ptr = (GiHandle*)*(int*)((nint)_this + 8);
+		TextBoxHandleSlot* ptr = (TextBoxHandleSlot*)*(int*)((nint)_this + 8);
 		*(int*)_Result = 0;
 		if ((uint)(*(int*)((nint)_this + 4)) > (nuint)(nint)ptr)
 		{
@@ -394,7 +394,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AreIteratorsEqual(std.IteratorPair* left, std.IteratorPair* right)
+	internal unsafe static bool AreIteratorsUnequal(std.PStringIterator* left, std.PStringIterator* right)
 	{
 		uint num = (uint)(*(int*)left);
 		if (num == 0u || (int)num != *(int*)right)
@@ -405,7 +405,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AreIteratorsEqualAlt(std.IteratorPairAlt* left, std.IteratorPairAlt* right)
+	internal unsafe static bool AreIteratorsUnequal(std.TagIterator* left, std.TagIterator* right)
 	{
 		uint num = (uint)(*(int*)left);
 		if (num == 0u || (int)num != *(int*)right)
@@ -466,7 +466,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static void FreeFcHandle(WindowHandleSlot* _Ptr)
+	internal unsafe static void FreeWindowHandle(WindowHandleSlot* _Ptr)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -483,7 +483,7 @@ internal partial class Module1
 		*(int*)_Ptr = 0;
 	}
 
-	internal unsafe static uint GetComboSize(std.ContainerVector* _this)
+	internal unsafe static uint GetComboSize(std.ComboVector* _this)
 	{
 		uint num = (uint)(*(int*)((nint)_this + 4));
 		int result;
@@ -509,7 +509,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool ReserveComboElements(std.ContainerVector* _this, uint _Capacity)
+	internal unsafe static bool ReserveComboElements(std.ComboVector* _this, uint _Capacity)
 	{
 		int num = (*(int*)((nint)_this + 4) = 0);
 		*(int*)((nint)_this + 8) = num;
@@ -535,7 +535,7 @@ internal partial class Module1
 		return _this;
 	}
 
-	internal unsafe static std.ComboRange* GetComboBegin(std.ContainerVector* _this, std.ComboRange* _Result)
+	internal unsafe static std.ComboIterator* GetComboBegin(std.ComboVector* _this, std.ComboIterator* _Result)
 	{
 		ComboElement** ptr = (ComboElement**)*(int*)((nint)_this + 4);
 		*(int*)_Result = 0;
@@ -548,7 +548,7 @@ internal partial class Module1
 		return _Result;
 	}
 
-	internal unsafe static std.ComboRange* GetComboEnd(std.ContainerVector* _this, std.ComboRange* _Result)
+	internal unsafe static std.ComboIterator* GetComboEnd(std.ComboVector* _this, std.ComboIterator* _Result)
 	{
 		ComboElement** ptr = (ComboElement**)*(int*)((nint)_this + 8);
 		*(int*)_Result = 0;
@@ -714,7 +714,7 @@ internal partial class Module1
 		((KUIDBrowser)gCHandle3.Target).Show();
 	}
 
-	internal unsafe static void FreeFaBuffer(std.FloatVector* vector)
+	internal unsafe static void FreeGuiTagVector(std.GuiTagVector* vector)
 	{
 		uint num = (uint)(*(int*)((nint)vector + 4));
 		if (num != 0u)
@@ -742,7 +742,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool ReserveContainers(std.AvBuffer* buffer, uint _Capacity)
+	internal unsafe static bool ReserveContainers(std.ContainerVector* buffer, uint _Capacity)
 	{
 		*(int*)((nint)buffer + 4) = 0;
 		*(int*)((nint)buffer + 8) = 0;
@@ -795,7 +795,7 @@ internal partial class Module1
 		return _this;
 	}
 
-	internal unsafe static std.ContainerRange* GetContainerBegin(std.AvBuffer* _this, std.ContainerRange* _Result)
+	internal unsafe static std.ContainerIterator* GetContainerBegin(std.ContainerVector* _this, std.ContainerIterator* _Result)
 	{
 		Container** ptr = (Container**)*(int*)((nint)_this + 4);
 		*(int*)_Result = 0;
@@ -808,7 +808,7 @@ internal partial class Module1
 		return _Result;
 	}
 
-	internal unsafe static std.ContainerRange* GetContainerEnd(std.AvBuffer* _this, std.ContainerRange* _Result)
+	internal unsafe static std.ContainerIterator* GetContainerEnd(std.ContainerVector* _this, std.ContainerIterator* _Result)
 	{
 		Container** ptr = (Container**)*(int*)((nint)_this + 8);
 		*(int*)_Result = 0;
@@ -821,7 +821,7 @@ internal partial class Module1
 		return _Result;
 	}
 
-	internal unsafe static std.TagRange* GetTagBegin(std.NativeTagList* _this, std.TagRange* _Result)
+	internal unsafe static std.TagIterator* GetTagBegin(std.NativeTagList* _this, std.TagIterator* _Result)
 	{
 		TETLib.Tag** ptr = (TETLib.Tag**)*(int*)((nint)_this + 4);
 		*(int*)_Result = 0;
@@ -834,7 +834,7 @@ internal partial class Module1
 		return _Result;
 	}
 
-	internal unsafe static std.TagRange* GetTagEnd(std.NativeTagList* _this, std.TagRange* _Result)
+	internal unsafe static std.TagIterator* GetTagEnd(std.NativeTagList* _this, std.TagIterator* _Result)
 	{
 		TETLib.Tag** ptr = (TETLib.Tag**)*(int*)((nint)_this + 8);
 		*(int*)_Result = 0;

@@ -74,7 +74,7 @@ internal partial class Module1
     }
 
     // vector<ListElement*>::clear
-    internal static unsafe void ClearListElements(std.en* vector) { *(int*)((nint)vector + 8) = *(int*)((nint)vector + 4); }
+    internal static unsafe void ClearListElements(std.ListElementVector* vector) { *(int*)((nint)vector + 8) = *(int*)((nint)vector + 4); }
 
     // vector<Tag*>::clear
     internal static unsafe void ClearTagList(std.NativeTagList* vector) { *(int*)((nint)vector + 8) = *(int*)((nint)vector + 4); }
@@ -94,13 +94,13 @@ internal partial class Module1
     }
 
     // list node destructor
-    internal static unsafe void DestroyListNode(std.ec._Node* node, uint flags)
+    internal static unsafe void DestroyListNode(std.list._Node* node, uint flags)
     {
         if ((flags & 1u) != 0u) operator_delete(node);
     }
 
     // std::string::c_str: the text stands in the string up to 15 characters, else behind a pointer
-    internal static unsafe sbyte* StringCStr(std.bt* str)
+    internal static unsafe sbyte* StringCStr(std.basic_string* str)
     {
         return *(uint*)((nint)str + 24) < 16u ? (sbyte*)((nint)str + 4) : (sbyte*)*(int*)((nint)str + 4);
     }
@@ -176,9 +176,9 @@ internal partial class Module1
         return CString((byte*)*(int*)((nint)dataManager + 20));
     }
 
-    internal static unsafe std.NativeDataRecord* GetStrings(DataManager* manager)
+    internal static unsafe std.PStringVector* GetStrings(DataManager* manager)
     {
-        return (std.NativeDataRecord*)((nint)manager + 4);
+        return (std.PStringVector*)((nint)manager + 4);
     }
 
     internal static unsafe void SetModifiedState(GUIDataManager* manager, [MarshalAs(UnmanagedType.U1)] bool modified)
@@ -195,7 +195,7 @@ internal partial class Module1
         {
             return false;
         }
-        std.NativeDataRecord* strings = GetStrings(manager);
+        std.PStringVector* strings = GetStrings(manager);
         DestroyElements(strings);
         foreach (string line in File.ReadAllLines(file, Encoding.UTF8))
         {
@@ -227,7 +227,7 @@ internal partial class Module1
     // the entry of the string table at the given index
     internal static unsafe string TableText(int index)
     {
-        std.NativeDataRecord* strings = GetStrings(dataManager);
+        std.PStringVector* strings = GetStrings(dataManager);
         return index < GetElementCount(strings) ? TADGetPStringCStr(ElementAt(strings, (uint)index)) : "";
     }
 

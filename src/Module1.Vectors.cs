@@ -19,12 +19,12 @@ internal partial class Module1
         *(int*)((IntPtr)list + 12) = 0;
     }
 
-    internal static unsafe void DestroyList(NativeDataRecord* record)
+    internal static unsafe void DestroyList(PStringVector* record)
     {
         DestroyElements(record);
     }
 
-    internal static unsafe Jet.PString* ElementAt(NativeDataRecord* record, uint position)
+    internal static unsafe Jet.PString* ElementAt(PStringVector* record, uint position)
     {
         uint first = (uint)(*(int*)((IntPtr)record + 4));
         if (first == 0U || position >= (uint)(*(int*)((IntPtr)record + 8) - (int)first >> 2))
@@ -67,7 +67,7 @@ internal partial class Module1
         *(int*)((IntPtr)list + 12) = 0;
     }
 
-    internal static unsafe uint GetElementCount(NativeDataRecord* record)
+    internal static unsafe uint GetElementCount(PStringVector* record)
     {
         uint first = (uint)(*(int*)((IntPtr)record + 4));
         int count;
@@ -82,7 +82,7 @@ internal partial class Module1
         return (uint)count;
     }
 
-    internal static unsafe void DestroyElements(NativeDataRecord* record)
+    internal static unsafe void DestroyElements(PStringVector* record)
     {
         uint first = (uint)(*(int*)((IntPtr)record + 4));
         if (first != 0U)
@@ -113,7 +113,7 @@ internal partial class Module1
         *(int*)((IntPtr)record + 12) = 0;
     }
 
-    internal static unsafe void DestroyRange(NativeDataRecord* record, Jet.PString* first, Jet.PString* last)
+    internal static unsafe void DestroyRange(PStringVector* record, Jet.PString* first, Jet.PString* last)
     {
         Jet.PString* current = first;
         if (first != last)
@@ -130,7 +130,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ReleaseVector(AvBuffer* buffer)
+    internal static unsafe void ReleaseVector(ContainerVector* buffer)
     {
         uint first = (uint)(*(int*)((IntPtr)buffer + 4));
         if (first != 0U)
@@ -142,7 +142,7 @@ internal partial class Module1
         *(int*)((IntPtr)buffer + 12) = 0;
     }
 
-    internal static unsafe void ReleaseNodes(ContainerVector* vector)
+    internal static unsafe void ReleaseNodes(ComboVector* vector)
     {
         uint first = (uint)(*(int*)((IntPtr)vector + 4));
         if (first != 0U)
@@ -165,7 +165,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetErrorMessage(std.logic_error* error)
     {
-        return StringCStr((std.bt*)((IntPtr)error + 12));
+        return StringCStr((std.basic_string*)((IntPtr)error + 12));
     }
 
     internal static unsafe void* AllocateMemory(uint size)
@@ -289,7 +289,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool AreStringsEqual(std.am* comparer, Jet.PString* left, Jet.PString* right)
+    internal static unsafe bool AreStringsEqual(std.PStringComparer* comparer, Jet.PString* left, Jet.PString* right)
     {
         return AreHandlesEqual(left, right);
     }
@@ -311,7 +311,7 @@ internal partial class Module1
         return value;
     }
 
-    internal static unsafe void DeallocateNode(std.ef* allocator, std.ec._Node* node, uint count)
+    internal static unsafe void DeallocateNode(std.ListNodeAllocator* allocator, std.list._Node* node, uint count)
     {
         if (node != null)
         {
@@ -319,7 +319,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ReleaseNodeReference(std.eg* allocator, std.ec._Node** node)
+    internal static unsafe void ReleaseNodeReference(std.ListNodePointerAllocator* allocator, std.list._Node** node)
     {
     }
 
@@ -328,12 +328,12 @@ internal partial class Module1
         return 536870911U;
     }
 
-    internal static unsafe void DestroyNode(std.ef* allocator, std.ec._Node* node)
+    internal static unsafe void DestroyNode(std.ListNodeAllocator* allocator, std.list._Node* node)
     {
         DestroyListNode(node, 0U);
     }
 
-    internal static unsafe void AssignNodePointer(std.eg* allocator, std.ec._Node** node, std.ec._Node** value)
+    internal static unsafe void AssignNodePointer(std.ListNodePointerAllocator* allocator, std.list._Node** node, std.list._Node** value)
     {
         if (node != null)
         {
@@ -347,9 +347,9 @@ internal partial class Module1
         return *(int*)str == *(int*)otherString;
     }
 
-    internal static unsafe void CopyElementList(TET.GUIErrorHandler* handler, std.en* elementList)
+    internal static unsafe void CopyElementList(TET.GUIErrorHandler* handler, std.ListElementVector* elementList)
     {
-        CopyListElements((std.en*)((IntPtr)handler + 8), elementList);
+        CopyListElements((std.ListElementVector*)((IntPtr)handler + 8), elementList);
     }
 
     internal static unsafe void SetShowMessage(TET.GUIErrorHandler* handler, [MarshalAs(UnmanagedType.U1)] bool showMessage)
@@ -365,7 +365,7 @@ internal partial class Module1
         *(int*)slot = 0;
     }
 
-    internal static unsafe IteratorPairAlt* BeginIterator(NativeTagList* list, IteratorPairAlt* iterator)
+    internal static unsafe TagIterator* BeginIterator(NativeTagList* list, TagIterator* iterator)
     {
         TETLib.Tag** first = (TETLib.Tag**)(*(int*)((IntPtr)list + 4));
         *(int*)iterator = 0;
@@ -378,7 +378,7 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe IteratorPairAlt* EndIterator(NativeTagList* list, IteratorPairAlt* iterator)
+    internal static unsafe TagIterator* EndIterator(NativeTagList* list, TagIterator* iterator)
     {
         TETLib.Tag** last = (TETLib.Tag**)(*(int*)((IntPtr)list + 8));
         *(int*)iterator = 0;
@@ -547,7 +547,7 @@ internal partial class Module1
         return (TagContainer*)((int)(position * 4U) + *(int*)((IntPtr)list + 4));
     }
 
-    internal static unsafe uint GetVectorSize(AvBuffer* buffer)
+    internal static unsafe uint GetVectorSize(ContainerVector* buffer)
     {
         uint first = (uint)(*(int*)((IntPtr)buffer + 4));
         int count;
@@ -562,7 +562,7 @@ internal partial class Module1
         return (uint)count;
     }
 
-    internal static unsafe GcHandleSlot* AllocateTreeViewHandle(GcHandleSlot* slot, TreeView t)
+    internal static unsafe TreeViewHandleSlot* AllocateTreeViewHandle(TreeViewHandleSlot* slot, TreeView t)
     {
         IntPtr pointer = (IntPtr)GCHandle.Alloc(t);
         *(int*)slot = (int)pointer.ToPointer();
@@ -570,7 +570,7 @@ internal partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static unsafe void ReleaseElHandle(GcHandleSlot* slot)
+    internal static unsafe void ReleaseTreeViewHandle(TreeViewHandleSlot* slot)
     {
         IntPtr pointer = new IntPtr(*(int*)slot);
         GCHandle gcHandle = (GCHandle)pointer;
@@ -579,7 +579,7 @@ internal partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static unsafe void ReleaseEmHandle(PanelHandleSlot* slot)
+    internal static unsafe void ReleasePanelHandle(PanelHandleSlot* slot)
     {
         IntPtr pointer = new IntPtr(*(int*)slot);
         GCHandle gcHandle = (GCHandle)pointer;
@@ -594,7 +594,7 @@ internal partial class Module1
         return (Panel)gcHandle.Target;
     }
 
-    internal static unsafe std.en* CopyListElements(std.en* target, std.en* source)
+    internal static unsafe std.ListElementVector* CopyListElements(std.ListElementVector* target, std.ListElementVector* source)
     {
         if (target != source)
         {
@@ -674,14 +674,14 @@ internal partial class Module1
         *(int*)slot = 0;
     }
 
-    internal static unsafe IteratorPairAlt* ResetIterator(IteratorPairAlt* iterator)
+    internal static unsafe TagIterator* ResetIterator(TagIterator* iterator)
     {
         *(int*)iterator = 0;
         *(int*)((IntPtr)iterator + 4) = 0;
         return iterator;
     }
 
-    internal static unsafe TET.GUIContainer* GetContainerPointer(Jet.er* reference)
+    internal static unsafe TET.GUIContainer* GetContainerPointer(Jet.ContainerSlot* reference)
     {
         return (TET.GUIContainer*)(*(int*)reference);
     }
@@ -716,7 +716,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe uint GetListCount(std.en* list)
+    internal static unsafe uint GetListCount(std.ListElementVector* list)
     {
         uint first = (uint)(*(int*)((IntPtr)list + 4));
         int count;
@@ -732,7 +732,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool AllocateList(std.en* list, uint capacity)
+    internal static unsafe bool AllocateList(std.ListElementVector* list, uint capacity)
     {
         *(int*)((IntPtr)list + 4) = 0;
         *(int*)((IntPtr)list + 8) = 0;
@@ -752,7 +752,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe Jet.er* SetContainerPointer(Jet.er* reference, TETLib.Container* from)
+    internal static unsafe Jet.ContainerSlot* SetContainerPointer(Jet.ContainerSlot* reference, TETLib.Container* from)
     {
         *(int*)reference = (int)from;
         return reference;
@@ -799,7 +799,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe TETLib.ListElement** MoveElementRange(std.en* list, TETLib.ListElement** first, TETLib.ListElement** last, TETLib.ListElement** dest)
+    internal static unsafe TETLib.ListElement** MoveElementRange(std.ListElementVector* list, TETLib.ListElement** first, TETLib.ListElement** last, TETLib.ListElement** dest)
     {
         uint count = (uint)(((int)last - (int)first) >> 2);
         int byteCount = (int)count * 4;
@@ -821,9 +821,9 @@ internal partial class Module1
         return (TET.WindowStats*)((IntPtr)manager + 300);
     }
 
-    internal static unsafe FloatVector* GetSelectionList(TET.GUIDataManager* manager)
+    internal static unsafe GuiTagVector* GetSelectionList(TET.GUIDataManager* manager)
     {
-        return (FloatVector*)((IntPtr)manager + 284);
+        return (GuiTagVector*)((IntPtr)manager + 284);
     }
 
     internal static unsafe void SetInputBox(TET.GUIDataManager* manager, TET.InputBox inputBox)
@@ -849,7 +849,7 @@ internal partial class Module1
         return (TagContainer*)((int)(position * 4U) + *(int*)((IntPtr)list + 4));
     }
 
-    internal static unsafe uint GetAttachmentPointCount(std.fb* points)
+    internal static unsafe uint GetAttachmentPointCount(std.AttachmentPointVector* points)
     {
         uint first = (uint)(*(int*)((IntPtr)points + 4));
         int result;
@@ -864,7 +864,7 @@ internal partial class Module1
         return (uint)result;
     }
 
-    internal static unsafe TrainzIndexedMeshDefinition.GenericAttachmentPoint* GetAttachmentPointAt(std.fb* points, uint position)
+    internal static unsafe TrainzIndexedMeshDefinition.GenericAttachmentPoint* GetAttachmentPointAt(std.AttachmentPointVector* points, uint position)
     {
         uint first = (uint)(*(int*)((IntPtr)points + 4));
         if (first == 0U || position >= (uint)((*(int*)((IntPtr)points + 8) - (int)first) / 52))
@@ -963,7 +963,7 @@ internal partial class Module1
         *(int*)slot = 0;
     }
 
-    internal static unsafe uint GetSelectionCount(FloatVector* vector)
+    internal static unsafe uint GetSelectionCount(GuiTagVector* vector)
     {
         uint first = (uint)(*(int*)((IntPtr)vector + 4));
         int count;
@@ -1025,7 +1025,7 @@ internal partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static unsafe fe* SetLabelTarget(fe* slot, Label t)
+    internal static unsafe LabelHandleSlot* SetLabelTarget(LabelHandleSlot* slot, Label t)
     {
         IntPtr pointer = new IntPtr(*(int*)slot);
         GCHandle gcHandle = (GCHandle)pointer;
@@ -1033,14 +1033,14 @@ internal partial class Module1
         return slot;
     }
 
-    internal static unsafe Label GetLabel(fe* slot)
+    internal static unsafe Label GetLabel(LabelHandleSlot* slot)
     {
         IntPtr pointer = new IntPtr(*(int*)slot);
         GCHandle gcHandle = (GCHandle)pointer;
         return (Label)gcHandle.Target;
     }
 
-    internal static unsafe TETLib.Container** GetContainerHandleAt(AvBuffer* buffer, uint position)
+    internal static unsafe TETLib.Container** GetContainerHandleAt(ContainerVector* buffer, uint position)
     {
         uint first = (uint)(*(int*)((IntPtr)buffer + 4));
         if (first == 0U || position >= (uint)(*(int*)((IntPtr)buffer + 8) - (int)first >> 2))
@@ -1050,7 +1050,7 @@ internal partial class Module1
         return (TETLib.Container**)((int)(position * 4U) + *(int*)((IntPtr)buffer + 4));
     }
 
-    internal static unsafe TETLib.Container** GetContainerPointerAt(AvBuffer* buffer, uint position)
+    internal static unsafe TETLib.Container** GetContainerPointerAt(ContainerVector* buffer, uint position)
     {
         uint first = (uint)(*(int*)((IntPtr)buffer + 4));
         if (first == 0U || position >= (uint)(*(int*)((IntPtr)buffer + 8) - (int)first >> 2))

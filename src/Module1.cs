@@ -63,7 +63,7 @@ internal partial class Module1
 		return (uint)count;
 	}
 
-	internal static unsafe TET.GUITag** CopyGuiTagPointers(std.FloatVector* vector, TET.GUITag** destination, uint count, TET.GUITag** value)
+	internal static unsafe TET.GUITag** CopyGuiTagPointers(std.GuiTagVector* vector, TET.GUITag** destination, uint count, TET.GUITag** value)
 	{
 		uint remaining = count;
 		for (TET.GUITag** ptr = destination; remaining > 0U; remaining = remaining - 1U)
@@ -92,7 +92,7 @@ internal partial class Module1
 		return ptr;
 	}
 
-	internal static unsafe TET.GUITag** CopyGuiTagRange(std.FloatVector* vector, TET.GUITag** first, TET.GUITag** last, TET.GUITag** destination)
+	internal static unsafe TET.GUITag** CopyGuiTagRange(std.GuiTagVector* vector, TET.GUITag** first, TET.GUITag** last, TET.GUITag** destination)
 	{
 		uint count = (uint)(int)((nint)last - (nint)first >> 2);
 		int byteCount = (int)count * 4;
@@ -208,7 +208,7 @@ internal partial class Module1
 		*(int*)slot = default;
 	}
 
-	internal static unsafe std.IteratorPair* CreateRangeIterator(std.NativeDataRecord* record, std.IteratorPair* iterator)
+	internal static unsafe std.PStringIterator* CreateRangeIterator(std.PStringVector* record, std.PStringIterator* iterator)
 	{
 		Jet.PString* ptr = (Jet.PString*)*(int*)((nint)record + 4);
 		*(int*)iterator = default;
@@ -293,7 +293,7 @@ internal partial class Module1
 		return (string)hndl.Target;
 	}
 
-	internal static unsafe std.IteratorPair* CreateEndIterator(std.NativeDataRecord* record, std.IteratorPair* iterator)
+	internal static unsafe std.PStringIterator* CreateEndIterator(std.PStringVector* record, std.PStringIterator* iterator)
 	{
 		Jet.PString* ptr = (Jet.PString*)*(int*)((nint)record + 8);
 		*(int*)iterator = default;
@@ -383,7 +383,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void CopyStringHandleAt(std.NativeSwapHelperC* helper, StringHandle* destination, StringHandle* value)
+	internal static unsafe void CopyStringHandleAt(std.StringHandleAllocator* helper, StringHandle* destination, StringHandle* value)
 	{
 		if (destination != null)
 		{
@@ -393,7 +393,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void FreeStringHandleAt(std.NativeSwapHelperC* helper, StringHandle* handle)
+	internal static unsafe void FreeStringHandleAt(std.StringHandleAllocator* helper, StringHandle* handle)
 	{
 		GCHandle hndl = (GCHandle)new IntPtr(*(int*)handle);
 		hndl.Free();
@@ -489,20 +489,20 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe void FreeNodeHandleSlot(ButtonHandleSlot* slot)
+	internal static unsafe void FreeButtonHandleSlot(ButtonHandleSlot* slot)
 	{
 		GCHandle hndl = (GCHandle)new IntPtr(*(int*)slot);
 		hndl.Free();
 		*(int*)slot = default;
 	}
 
-	internal static unsafe void ClearGiVector(std.GiVector* vector)
+	internal static unsafe void ClearTextBoxVector(std.TextBoxVector* vector)
 	{
 		uint first = (uint)*(int*)((nint)vector + 4);
 		if (first != 0U)
 		{
-			FreeGiRange(vector, (GiHandle*)first, (GiHandle*)*(int*)((nint)vector + 8));
-			GiHandle* ptr = (GiHandle*)*(int*)((nint)vector + 4);
+			FreeTextBoxRange(vector, (TextBoxHandleSlot*)first, (TextBoxHandleSlot*)*(int*)((nint)vector + 8));
+			TextBoxHandleSlot* ptr = (TextBoxHandleSlot*)*(int*)((nint)vector + 4);
 			if (ptr != null)
 			{
 				operator_delete(ptr);
@@ -513,7 +513,7 @@ internal partial class Module1
 		*(int*)((nint)vector + 12) = default;
 	}
 
-	internal static unsafe uint GetGiVectorSize(std.GiVector* vector)
+	internal static unsafe uint GetTextBoxVectorSize(std.TextBoxVector* vector)
 	{
 		uint first = (uint)*(int*)((nint)vector + 4);
 		int count;
@@ -528,37 +528,37 @@ internal partial class Module1
 		return (uint)count;
 	}
 
-	internal static unsafe GiHandle* GetGiVectorItem(std.GiVector* vector, uint index)
+	internal static unsafe TextBoxHandleSlot* GetTextBoxVectorItem(std.TextBoxVector* vector, uint index)
 	{
 		uint first = (uint)*(int*)((nint)vector + 4);
 		if (first == 0U || index >= (uint)(*(int*)((nint)vector + 8) - (int)first >> 2))
 		{
 			_invalid_parameter_noinfo();
 		}
-		return (GiHandle*)((int)(index * 4U) + *(int*)((nint)vector + 4));
+		return (TextBoxHandleSlot*)((int)(index * 4U) + *(int*)((nint)vector + 4));
 	}
 
-	internal static unsafe void PopGiVectorBack(std.GiVector* vector)
+	internal static unsafe void PopTextBoxVectorBack(std.TextBoxVector* vector)
 	{
 		uint first = (uint)*(int*)((nint)vector + 4);
 		bool isEmpty = first == 0U || *(int*)((nint)vector + 8) - (int)first >> 2 == 0;
 		if (!isEmpty)
 		{
 			int last = *(int*)((nint)vector + 8);
-			FreeGiRange(vector, (GiHandle*)(last - 4), (GiHandle*)last);
+			FreeTextBoxRange(vector, (TextBoxHandleSlot*)(last - 4), (TextBoxHandleSlot*)last);
 			*(int*)((nint)vector + 8) = *(int*)((nint)vector + 8) - 4;
 		}
 	}
 
-	internal static unsafe void RelocateGiVectorEnd(std.GiVector* vector)
+	internal static unsafe void RelocateTextBoxVectorEnd(std.TextBoxVector* vector)
 	{
-		GiHandle* last = (GiHandle*)*(int*)((nint)vector + 8);
+		TextBoxHandleSlot* last = (TextBoxHandleSlot*)*(int*)((nint)vector + 8);
 		bool flag = (uint)*(int*)((nint)vector + 4) <= (nuint)last;
 		if (!flag)
 		{
 			_invalid_parameter_noinfo();
 		}
-		GiHandle* first = (GiHandle*)*(int*)((nint)vector + 4);
+		TextBoxHandleSlot* first = (TextBoxHandleSlot*)*(int*)((nint)vector + 4);
 		bool flag2 = (nuint)first <= (uint)*(int*)((nint)vector + 8);
 		if (!flag2)
 		{
@@ -566,13 +566,13 @@ internal partial class Module1
 		}
 		if (first != last)
 		{
-			GiHandle* newLast = CopyTextBoxesForward(last, (GiHandle*)*(int*)((nint)vector + 8), first, default, default, default);
-			FreeGiRange(vector, newLast, (GiHandle*)*(int*)((nint)vector + 8));
+			TextBoxHandleSlot* newLast = CopyTextBoxesForward(last, (TextBoxHandleSlot*)*(int*)((nint)vector + 8), first, default, default, default);
+			FreeTextBoxRange(vector, newLast, (TextBoxHandleSlot*)*(int*)((nint)vector + 8));
 			*(int*)((nint)vector + 8) = (int)newLast;
 		}
 	}
 
-	internal static unsafe uint GetFdVectorSize(std.FdVector* vector)
+	internal static unsafe uint GetButtonVectorSize(std.ButtonVector* vector)
 	{
 		uint first = (uint)*(int*)((nint)vector + 4);
 		int count;
@@ -587,7 +587,7 @@ internal partial class Module1
 		return (uint)count;
 	}
 
-	internal static unsafe ButtonHandleSlot* GetFdVectorItem(std.FdVector* vector, uint index)
+	internal static unsafe ButtonHandleSlot* GetButtonVectorItem(std.ButtonVector* vector, uint index)
 	{
 		uint first = (uint)*(int*)((nint)vector + 4);
 		if (first == 0U || index >= (uint)(*(int*)((nint)vector + 8) - (int)first >> 2))
@@ -597,19 +597,19 @@ internal partial class Module1
 		return (ButtonHandleSlot*)((int)(index * 4U) + *(int*)((nint)vector + 4));
 	}
 
-	internal static unsafe void PopFdVectorBack(std.FdVector* vector)
+	internal static unsafe void PopButtonVectorBack(std.ButtonVector* vector)
 	{
 		uint first = (uint)*(int*)((nint)vector + 4);
 		bool isEmpty = first == 0U || *(int*)((nint)vector + 8) - (int)first >> 2 == 0;
 		if (!isEmpty)
 		{
 			int last = *(int*)((nint)vector + 8);
-			FreeFdRange(vector, (ButtonHandleSlot*)(last - 4), (ButtonHandleSlot*)last);
+			FreeButtonRange(vector, (ButtonHandleSlot*)(last - 4), (ButtonHandleSlot*)last);
 			*(int*)((nint)vector + 8) = *(int*)((nint)vector + 8) - 4;
 		}
 	}
 
-	internal static unsafe void RelocateFdVectorEnd(std.FdVector* vector)
+	internal static unsafe void RelocateButtonVectorEnd(std.ButtonVector* vector)
 	{
 		ButtonHandleSlot* last = (ButtonHandleSlot*)*(int*)((nint)vector + 8);
 		bool flag = (uint)*(int*)((nint)vector + 4) <= (nuint)last;
@@ -626,13 +626,13 @@ internal partial class Module1
 		if (first != last)
 		{
 			ButtonHandleSlot* newLast = CopyButtonsForward(last, (ButtonHandleSlot*)*(int*)((nint)vector + 8), first, default, default, default);
-			FreeFdRange(vector, newLast, (ButtonHandleSlot*)*(int*)((nint)vector + 8));
+			FreeButtonRange(vector, newLast, (ButtonHandleSlot*)*(int*)((nint)vector + 8));
 			*(int*)((nint)vector + 8) = (int)newLast;
 		}
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe void FreeGiHandleSlot(GiHandle* handle)
+	internal static unsafe void FreeTextBoxHandleSlot(TextBoxHandleSlot* handle)
 	{
 		GCHandle hndl = (GCHandle)new IntPtr(*(int*)handle);
 		hndl.Free();
@@ -647,7 +647,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ReserveGiVector(std.GiVector* vector, uint capacity)
+	internal static unsafe bool ReserveTextBoxVector(std.TextBoxVector* vector, uint capacity)
 	{
 		*(int*)((nint)vector + 4) = default;
 		*(int*)((nint)vector + 8) = default;
@@ -661,16 +661,16 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		GiHandle* ptr = (GiHandle*)operator_new(capacity * 4U);
+		TextBoxHandleSlot* ptr = (TextBoxHandleSlot*)operator_new(capacity * 4U);
 		*(int*)((nint)vector + 4) = (int)ptr;
 		*(int*)((nint)vector + 8) = (int)ptr;
 		*(int*)((nint)vector + 12) = (int)((int)capacity * 4 + (nint)ptr);
 		return true;
 	}
 
-	internal static unsafe void FreeGiRange(std.GiVector* vector, GiHandle* first, GiHandle* last)
+	internal static unsafe void FreeTextBoxRange(std.TextBoxVector* vector, TextBoxHandleSlot* first, TextBoxHandleSlot* last)
 	{
-		GiHandle* ptr = first;
+		TextBoxHandleSlot* ptr = first;
 		if ((nint)first != (nint)last)
 		{
 			do
@@ -678,19 +678,19 @@ internal partial class Module1
 				GCHandle hndl = (GCHandle)new IntPtr(*(int*)ptr);
 				hndl.Free();
 				*(int*)ptr = default;
-				ptr = (GiHandle*)((nint)ptr + 4);
+				ptr = (TextBoxHandleSlot*)((nint)ptr + 4);
 			}
 			while ((nint)ptr != (nint)last);
 		}
 	}
 
-	internal static unsafe void DestroyGiVector(std.GiVector* vector)
+	internal static unsafe void DestroyTextBoxVector(std.TextBoxVector* vector)
 	{
 		uint first = (uint)*(int*)((nint)vector + 4);
 		if (first != 0U)
 		{
-			FreeGiRange(vector, (GiHandle*)first, (GiHandle*)*(int*)((nint)vector + 8));
-			GiHandle* ptr = (GiHandle*)*(int*)((nint)vector + 4);
+			FreeTextBoxRange(vector, (TextBoxHandleSlot*)first, (TextBoxHandleSlot*)*(int*)((nint)vector + 8));
+			TextBoxHandleSlot* ptr = (TextBoxHandleSlot*)*(int*)((nint)vector + 4);
 			if (ptr != null)
 			{
 				operator_delete(ptr);
@@ -701,7 +701,7 @@ internal partial class Module1
 		*(int*)((nint)vector + 12) = default;
 	}
 
-	internal static unsafe void FreeFdRange(std.FdVector* vector, ButtonHandleSlot* first, ButtonHandleSlot* last)
+	internal static unsafe void FreeButtonRange(std.ButtonVector* vector, ButtonHandleSlot* first, ButtonHandleSlot* last)
 	{
 		ButtonHandleSlot* ptr = first;
 		if ((nint)first != (nint)last)
@@ -758,17 +758,17 @@ internal partial class Module1
 		return (std.XTreeBase._Node**)(*(int*)((nint)container + 4) + 8);
 	}
 
-	internal static unsafe std.YTreeBase._Node** GetAoNodeLeftLink(std.YTreeBase._Node* node)
+	internal static unsafe std.YTreeBase._Node** GetYNodeLeftLink(std.YTreeBase._Node* node)
 	{
 		return (std.YTreeBase._Node**)node;
 	}
 
-	internal static unsafe std.YTreeBase._Node** GetAoNodeRightLink(std.YTreeBase._Node* node)
+	internal static unsafe std.YTreeBase._Node** GetYNodeRightLink(std.YTreeBase._Node* node)
 	{
 		return (std.YTreeBase._Node**)((nint)node + 4);
 	}
 
-	internal static unsafe std.YTreeBase._Node** GetAoNodeParentLink(std.YTreeBase._Node* node)
+	internal static unsafe std.YTreeBase._Node** GetYNodeParentLink(std.YTreeBase._Node* node)
 	{
 		return (std.YTreeBase._Node**)((nint)node + 8);
 	}
@@ -780,17 +780,17 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal static unsafe std.ZTreeBase._Node** GetApNodeLeftLink(std.ZTreeBase._Node* node)
+	internal static unsafe std.ZTreeBase._Node** GetZNodeLeftLink(std.ZTreeBase._Node* node)
 	{
 		return (std.ZTreeBase._Node**)node;
 	}
 
-	internal static unsafe std.ZTreeBase._Node** GetApNodeRightLink(std.ZTreeBase._Node* node)
+	internal static unsafe std.ZTreeBase._Node** GetZNodeRightLink(std.ZTreeBase._Node* node)
 	{
 		return (std.ZTreeBase._Node**)((nint)node + 4);
 	}
 
-	internal static unsafe std.ZTreeBase._Node** GetApNodeParentLink(std.ZTreeBase._Node* node)
+	internal static unsafe std.ZTreeBase._Node** GetZNodeParentLink(std.ZTreeBase._Node* node)
 	{
 		return (std.ZTreeBase._Node**)((nint)node + 8);
 	}
@@ -802,17 +802,17 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal static unsafe std.AbTreeBase._Node** GetAqNodeLeftLink(std.AbTreeBase._Node* node)
+	internal static unsafe std.AbTreeBase._Node** GetAbNodeLeftLink(std.AbTreeBase._Node* node)
 	{
 		return (std.AbTreeBase._Node**)node;
 	}
 
-	internal static unsafe std.AbTreeBase._Node** GetAqNodeRightLink(std.AbTreeBase._Node* node)
+	internal static unsafe std.AbTreeBase._Node** GetAbNodeRightLink(std.AbTreeBase._Node* node)
 	{
 		return (std.AbTreeBase._Node**)((nint)node + 4);
 	}
 
-	internal static unsafe std.AbTreeBase._Node** GetAqNodeParentLink(std.AbTreeBase._Node* node)
+	internal static unsafe std.AbTreeBase._Node** GetAbNodeParentLink(std.AbTreeBase._Node* node)
 	{
 		return (std.AbTreeBase._Node**)((nint)node + 8);
 	}
@@ -840,7 +840,7 @@ internal partial class Module1
 		return (std.XTreeBase._Node**)(*(int*)((nint)container + 4) + 4);
 	}
 
-	internal static unsafe sbyte* GetAoNodeFlag(std.YTreeBase._Node* node)
+	internal static unsafe sbyte* GetYNodeFlag(std.YTreeBase._Node* node)
 	{
 		return (sbyte*)((nint)node + 33);
 	}
@@ -855,7 +855,7 @@ internal partial class Module1
 		return (std.YTreeBase._Node**)(*(int*)((nint)container + 4) + 4);
 	}
 
-	internal static unsafe sbyte* GetApNodeFlag(std.ZTreeBase._Node* node)
+	internal static unsafe sbyte* GetZNodeFlag(std.ZTreeBase._Node* node)
 	{
 		return (sbyte*)((nint)node + 33);
 	}
@@ -870,7 +870,7 @@ internal partial class Module1
 		return (std.ZTreeBase._Node**)(*(int*)((nint)container + 4) + 4);
 	}
 
-	internal static unsafe sbyte* GetAqNodeFlag(std.AbTreeBase._Node* node)
+	internal static unsafe sbyte* GetAbNodeFlag(std.AbTreeBase._Node* node)
 	{
 		return (sbyte*)((nint)node + 33);
 	}
@@ -918,17 +918,17 @@ internal partial class Module1
 		return *(int*)((nint)left + 4) == *(int*)((nint)right + 4);
 	}
 
-	internal static unsafe sbyte* GetAoNodeColor(std.YTreeBase._Node* node)
+	internal static unsafe sbyte* GetYNodeColor(std.YTreeBase._Node* node)
 	{
 		return (sbyte*)((nint)node + 32);
 	}
 
-	internal static unsafe sbyte* GetApNodeColor(std.ZTreeBase._Node* node)
+	internal static unsafe sbyte* GetZNodeColor(std.ZTreeBase._Node* node)
 	{
 		return (sbyte*)((nint)node + 32);
 	}
 
-	internal static unsafe sbyte* GetAqNodeColor(std.AbTreeBase._Node* node)
+	internal static unsafe sbyte* GetAbNodeColor(std.AbTreeBase._Node* node)
 	{
 		return (sbyte*)((nint)node + 32);
 	}
@@ -966,7 +966,7 @@ internal partial class Module1
 		return (std.AbTreeBase._Node*)*(int*)((nint)iterator + 4);
 	}
 
-	internal static unsafe void ReleaseAvBuffer(std.AvBuffer* buffer)
+	internal static unsafe void ReleaseContainerVector(std.ContainerVector* buffer)
 	{
 		uint first = (uint)*(int*)((nint)buffer + 4);
 		if (first != 0U)

@@ -49,7 +49,7 @@ namespace TET
         // returns the entry of the localised string table at the given index
         private static PString* GetStringEntry(int index)
         {
-            std.NativeDataRecord* strings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
+            std.PStringVector* strings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
             return (PString*)(*(int*)((byte*)strings + 4) + index * 4);
         }
 

@@ -165,12 +165,12 @@ internal partial class Module1
     {
         PString* error = ResetHandle((PString*)operator_new(4u));
         AssignPString(error, text);
-        PushBack((std.en*)((nint)errors + 8), (int)error);
+        PushBack((std.ListElementVector*)((nint)errors + 8), (int)error);
     }
 
     internal static unsafe string[] GetErrors(GUIErrorHandler* errors)
     {
-        std.en* list = (std.en*)((nint)errors + 8);
+        std.ListElementVector* list = (std.ListElementVector*)((nint)errors + 8);
         string[] texts = new string[GetListCount(list)];
         for (int index = 0; index < texts.Length; index++) texts[index] = TADGetPStringCStr((PString*)*(int*)(*(int*)((nint)list + 4) + index * 4));
         return texts;
@@ -183,7 +183,7 @@ internal partial class Module1
 
     internal static unsafe void FreeErrorHandler(GUIErrorHandler* errors)
     {
-        std.en* list = (std.en*)((nint)errors + 8);
+        std.ListElementVector* list = (std.ListElementVector*)((nint)errors + 8);
         for (int index = 0; index < (int)GetListCount(list); index++)
         {
             PString* error = (PString*)*(int*)(*(int*)((nint)list + 4) + index * 4);

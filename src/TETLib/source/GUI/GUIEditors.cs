@@ -237,8 +237,8 @@ namespace TET
         public unsafe void SetVector(GUITag* parent, string[] values)
         {
             m_parent = parent;
-            m_dimension = (std.GiVector*)Module1.NewVector();
-            m_deleteButtons = (std.FdVector*)Module1.NewVector();
+            m_dimension = (std.TextBoxVector*)Module1.NewVector();
+            m_deleteButtons = (std.ButtonVector*)Module1.NewVector();
             foreach (string value in values)
             {
                 TextBox box = new TextBox();
@@ -265,9 +265,9 @@ namespace TET
             }
         }
 
-        unsafe TextBox GetElement(uint index) { return (TextBox)((GCHandle)new IntPtr(*(int*)Module1.GetGiVectorItem(m_dimension, index))).Target; }
+        unsafe TextBox GetElement(uint index) { return (TextBox)((GCHandle)new IntPtr(*(int*)Module1.GetTextBoxVectorItem(m_dimension, index))).Target; }
 
-        unsafe Button GetDeleteButton(uint index) { return Module1.GetButton(Module1.GetFdVectorItem(m_deleteButtons, index)); }
+        unsafe Button GetDeleteButton(uint index) { return Module1.GetButton(Module1.GetButtonVectorItem(m_deleteButtons, index)); }
 
         public string GetValue()
         {
@@ -283,8 +283,8 @@ namespace TET
                 if (GetDeleteButton(index) != delete) continue;
                 GetElement(index).Dispose();
                 delete.Dispose();
-                Module1.FreeGiHandleSlot(Module1.GetGiVectorItem(m_dimension, index));
-                Module1.FreeNodeHandleSlot(Module1.GetFdVectorItem(m_deleteButtons, index));
+                Module1.FreeTextBoxHandleSlot(Module1.GetTextBoxVectorItem(m_dimension, index));
+                Module1.FreeButtonHandleSlot(Module1.GetButtonVectorItem(m_deleteButtons, index));
                 Module1.EraseAt(m_dimension, (int)index);
                 Module1.EraseAt(m_deleteButtons, (int)index);
                 m_size--;

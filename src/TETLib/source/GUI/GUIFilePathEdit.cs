@@ -15,7 +15,7 @@ namespace TET
 		{
 			this.m_btnEdit = null;
 			this.m_btnEdit = new Button();
-			NativeDataRecord* editStrings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
+			PStringVector* editStrings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
 			Jet.PString* editText = (Jet.PString*)*(int*)((byte*)editStrings + 4) + 146;
 			this.m_btnEdit.Text = Module1.TADGetPStringCStr(editText);
 			Point location = new Point(200, 0);
@@ -27,7 +27,7 @@ namespace TET
 			this.Controls.Add(this.m_btnEdit);
 			this.m_btnNew = null;
 			this.m_btnNew = new Button();
-			NativeDataRecord* newStrings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
+			PStringVector* newStrings = Module1.GetStrings((TETLib.DataManager*)Module1.GetDataManager());
 			Jet.PString* newText = (Jet.PString*)*(int*)((byte*)newStrings + 4) + 148;
 			this.m_btnNew.Text = Module1.TADGetPStringCStr(newText);
 			Point location2 = new Point(200, 0);

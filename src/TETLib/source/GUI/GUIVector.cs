@@ -6,9 +6,9 @@ namespace TET
 {
 	internal partial class GUIVector : Control
 	{
-		private unsafe GiVector* m_dimension;
+		private unsafe TextBoxVector* m_dimension;
 
-		private unsafe FdVector* m_deleteButtons;
+		private unsafe ButtonVector* m_deleteButtons;
 
 		private Button m_addButton;
 
@@ -32,12 +32,12 @@ namespace TET
 			this.m_parent = parent;
 		}
 
-		public unsafe GiVector* GetVectors()
+		public unsafe TextBoxVector* GetVectors()
 		{
 			return this.m_dimension;
 		}
 
-		public unsafe FdVector* GetButtons()
+		public unsafe ButtonVector* GetButtons()
 		{
 			return this.m_deleteButtons;
 		}

@@ -4,14 +4,14 @@ using System.Runtime.InteropServices;
 // 32-bit layout it was written for (4-byte pointers, see the offsets in Module1).
 
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct GcHandleCell { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct GcHandleSlot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct TreeViewHandleSlot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PanelHandleSlot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ObjectHandleSlot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct StringHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ButtonHandleSlot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct WindowHandleSlot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct LabelHandleSlot { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct GiHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct TextBoxHandleSlot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct GoHandleSlot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct GpHandleSlot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct GrHandleSlot { }
@@ -22,7 +22,6 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct af { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct eq { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct es { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fe { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct HWND__ { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct AnsiString { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct TagContainer { }
@@ -44,7 +43,7 @@ namespace Jet
 {
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PString { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct GuiTagSlot { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct er { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ContainerSlot { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct JetColumnInfo { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct Particle { }
     [StructLayout(LayoutKind.Sequential, Size = 8)]
@@ -87,24 +86,23 @@ namespace TET
 namespace std
 {
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct NativeTagList { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct NativeDataRecord { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct AvBuffer { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct PStringVector { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ContainerVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct FloatVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ComboVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct GuiTagVector { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct FloatAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct NativeSubPossibilityList { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct StringVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct GiVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct FdVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct TextBoxVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ButtonVector { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct AnsiStringVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct en { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct fb { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct IteratorPair { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct IteratorPairAlt { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SequenceIterator { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ComboRange { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ContainerRange { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct TagRange { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ListElementVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct AttachmentPointVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PStringIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct TagIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct TextBoxIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ComboIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ContainerIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct IteratorBaseHolder { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct NativeKindMap { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PStringSlot { }
@@ -113,15 +111,15 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ContainerValue { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ComboValue { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ee { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ef { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct eg { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct am { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ListNodeAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ListNodePointerAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PStringComparer { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ContainerLessComparer { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct NativeSwapHelperC { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct NativeSwapHelperD { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct NativeSwapHelperE { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct StringHandleAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct TextBoxHandleAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ButtonHandleAllocator { }
     // std::string: +4 buffer or first chars, +20 size, +24 capacity
-    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct bt { }
+    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct basic_string { }
     [StructLayout(LayoutKind.Sequential, Size = 40)] internal struct logic_error { }
     internal struct forward_iterator_tag { }
     internal struct _Nonscalar_ptr_iterator_tag { }
@@ -158,5 +156,5 @@ namespace std
     internal struct ContainerTree { [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct _Node { } }
     internal struct PStringTree { [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct _Node { } }
     internal struct TagNameTree { [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct _Node { } }
-    internal struct ec { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _Node { } }
+    internal struct list { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _Node { } }
 }
