@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace TET
 {
     /// <summary>
-    /// 此窗口程序用于向用户匹配自己的 Kind ID.  用户可以搜索 ID.
+    /// This window lets the user pick a KUID among the known assets; the user can search for it.
     /// </summary>
     partial class KUIDBrowser : System.Windows.Forms.Form
     {
