@@ -10,10 +10,10 @@ internal partial class Module1
 {
 	internal unsafe static void FreeVector(std.ComboVector* vector)
 	{
-		uint num = (uint)(*(int*)((nint)vector + 4));
-		if (num != 0u)
+		uint first = (uint)(*(int*)((nint)vector + 4));
+		if (first != 0u)
 		{
-			operator_delete((void*)num);
+			operator_delete((void*)first);
 		}
 		*(int*)((nint)vector + 4) = 0;
 		*(int*)((nint)vector + 8) = 0;
@@ -27,12 +27,10 @@ internal partial class Module1
 			TextBox textBox;
 			do
 			{
-				IntPtr intPtr = new IntPtr(*(int*)_Val);
-				GCHandle gCHandle = (GCHandle)intPtr;
-				textBox = (TextBox)gCHandle.Target;
-				IntPtr intPtr2 = new IntPtr(*(int*)_First);
-				GCHandle gCHandle2 = (GCHandle)intPtr2;
-				gCHandle2.Target = textBox;
+				GCHandle source = (GCHandle)new IntPtr(*(int*)_Val);
+				textBox = (TextBox)source.Target;
+				GCHandle destination = (GCHandle)new IntPtr(*(int*)_First);
+				destination.Target = textBox;
 				_First++;
 			}
 			while (_First != _Last);
@@ -46,12 +44,10 @@ internal partial class Module1
 			Button button;
 			do
 			{
-				IntPtr intPtr = new IntPtr(*(int*)_Val);
-				GCHandle gCHandle = (GCHandle)intPtr;
-				button = (Button)gCHandle.Target;
-				IntPtr intPtr2 = new IntPtr(*(int*)_First);
-				GCHandle gCHandle2 = (GCHandle)intPtr2;
-				gCHandle2.Target = button;
+				GCHandle source = (GCHandle)new IntPtr(*(int*)_Val);
+				button = (Button)source.Target;
+				GCHandle destination = (GCHandle)new IntPtr(*(int*)_First);
+				destination.Target = button;
 				_First++;
 			}
 			while (_First != _Last);
@@ -62,17 +58,15 @@ internal partial class Module1
 	{
 		if (_Ptr != null)
 		{
-			IntPtr intPtr = new IntPtr(*(int*)_Val);
-			GCHandle gCHandle = (GCHandle)intPtr;
-			*(int*)_Ptr = (int)((IntPtr)GCHandle.Alloc(gCHandle.Target)).ToPointer();
+			GCHandle source = (GCHandle)new IntPtr(*(int*)_Val);
+			*(int*)_Ptr = (int)((IntPtr)GCHandle.Alloc(source.Target)).ToPointer();
 		}
 	}
 
 	internal unsafe static void FreeTextBoxHandle(std.TextBoxHandleAllocator* helper, TextBoxHandleSlot* _Ptr)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)_Ptr);
+		handle.Free();
 		*(int*)_Ptr = 0;
 	}
 
@@ -80,17 +74,15 @@ internal partial class Module1
 	{
 		if (_Ptr != null)
 		{
-			IntPtr intPtr = new IntPtr(*(int*)_Val);
-			GCHandle gCHandle = (GCHandle)intPtr;
-			*(int*)_Ptr = (int)((IntPtr)GCHandle.Alloc(gCHandle.Target)).ToPointer();
+			GCHandle source = (GCHandle)new IntPtr(*(int*)_Val);
+			*(int*)_Ptr = (int)((IntPtr)GCHandle.Alloc(source.Target)).ToPointer();
 		}
 	}
 
 	internal unsafe static void FreeButtonHandle(std.ButtonHandleAllocator* helper, ButtonHandleSlot* _Ptr)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)_Ptr);
+		handle.Free();
 		*(int*)_Ptr = 0;
 	}
 
@@ -101,12 +93,10 @@ internal partial class Module1
 			TextBox textBox;
 			do
 			{
-				IntPtr intPtr = new IntPtr(*(int*)_First);
-				GCHandle gCHandle = (GCHandle)intPtr;
-				textBox = (TextBox)gCHandle.Target;
-				IntPtr intPtr2 = new IntPtr(*(int*)_Dest);
-				GCHandle gCHandle2 = (GCHandle)intPtr2;
-				gCHandle2.Target = textBox;
+				GCHandle source = (GCHandle)new IntPtr(*(int*)_First);
+				textBox = (TextBox)source.Target;
+				GCHandle destination = (GCHandle)new IntPtr(*(int*)_Dest);
+				destination.Target = textBox;
 				_Dest++;
 				_First++;
 			}
@@ -122,12 +112,10 @@ internal partial class Module1
 			Button button;
 			do
 			{
-				IntPtr intPtr = new IntPtr(*(int*)_First);
-				GCHandle gCHandle = (GCHandle)intPtr;
-				button = (Button)gCHandle.Target;
-				IntPtr intPtr2 = new IntPtr(*(int*)_Dest);
-				GCHandle gCHandle2 = (GCHandle)intPtr2;
-				gCHandle2.Target = button;
+				GCHandle source = (GCHandle)new IntPtr(*(int*)_First);
+				button = (Button)source.Target;
+				GCHandle destination = (GCHandle)new IntPtr(*(int*)_Dest);
+				destination.Target = button;
 				_Dest++;
 				_First++;
 			}
@@ -144,12 +132,10 @@ internal partial class Module1
 			{
 				_Last--;
 				_Dest--;
-				IntPtr intPtr = new IntPtr(*(int*)_Last);
-				GCHandle gCHandle = (GCHandle)intPtr;
-				TextBox textBox = (TextBox)gCHandle.Target;
-				IntPtr intPtr2 = new IntPtr(*(int*)_Dest);
-				GCHandle gCHandle2 = (GCHandle)intPtr2;
-				gCHandle2.Target = textBox;
+				GCHandle source = (GCHandle)new IntPtr(*(int*)_Last);
+				TextBox textBox = (TextBox)source.Target;
+				GCHandle destination = (GCHandle)new IntPtr(*(int*)_Dest);
+				destination.Target = textBox;
 			}
 			while (_Last != _First);
 		}
@@ -164,12 +150,10 @@ internal partial class Module1
 			{
 				_Last--;
 				_Dest--;
-				IntPtr intPtr = new IntPtr(*(int*)_Last);
-				GCHandle gCHandle = (GCHandle)intPtr;
-				Button button = (Button)gCHandle.Target;
-				IntPtr intPtr2 = new IntPtr(*(int*)_Dest);
-				GCHandle gCHandle2 = (GCHandle)intPtr2;
-				gCHandle2.Target = button;
+				GCHandle source = (GCHandle)new IntPtr(*(int*)_Last);
+				Button button = (Button)source.Target;
+				GCHandle destination = (GCHandle)new IntPtr(*(int*)_Dest);
+				destination.Target = button;
 			}
 			while (_Last != _First);
 		}
@@ -212,19 +196,19 @@ internal partial class Module1
 		}
 		*(int*)((nint)ptr + 16) = (int)ID;
 		*(int*)((nint)ptr + 20) = (int)parent;
-		uint num = (uint)(*(int*)((nint)ptr + 4));
-		if (num != 0u)
+		uint current = (uint)(*(int*)((nint)ptr + 4));
+		if (current != 0u)
 		{
-			ReleaseCachedString((PStringCache*)*(int*)stringCache, (PStringCache.Node*)num);
+			ReleaseCachedString((PStringCache*)*(int*)stringCache, (PStringCache.Node*)current);
 		}
 		PStringCache.Node* node = (PStringCache.Node*)*(int*)name;
-		PStringCache* extraData = (PStringCache*)*(int*)stringCache;
+		PStringCache* cache = (PStringCache*)*(int*)stringCache;
 		if (node != null)
 		{
-			LockStringCache(extraData);
+			LockStringCache(cache);
 			*(int*)((nint)node + 16) = *(int*)((nint)node + 16) + 1;
-			*(int*)((nint)extraData + 4) = *(int*)((nint)extraData + 4) + 1;
-			UnlockStringCache(extraData);
+			*(int*)((nint)cache + 4) = *(int*)((nint)cache + 4) + 1;
+			UnlockStringCache(cache);
 		}
 		*(int*)((nint)ptr + 4) = (int)node;
 		return (TETLib.Tag*)ptr;
@@ -232,42 +216,37 @@ internal partial class Module1
 
 	internal unsafe static void FreeGoHandle(GoHandleSlot* _Ptr)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)_Ptr);
+		handle.Free();
 		*(int*)_Ptr = 0;
 	}
 
 	internal unsafe static void FreeGpHandle(GpHandleSlot* _Ptr)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)_Ptr);
+		handle.Free();
 		*(int*)_Ptr = 0;
 	}
 
 	internal unsafe static Label GetLabelTarget(LabelHandleSlot* _Ptr)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Label)gCHandle.Target;
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)_Ptr);
+		return (Label)handle.Target;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void FreeGrHandle(GrHandleSlot* _Ptr)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)_Ptr);
+		handle.Free();
 		*(int*)_Ptr = 0;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void FreeGsHandle(GsHandleSlot* _Ptr)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)_Ptr);
+		handle.Free();
 		*(int*)_Ptr = 0;
 	}
 
@@ -360,24 +339,24 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseAnsiStrings(std.AnsiStringVector* _this)
 	{
-		uint num = (uint)(*(int*)((nint)_this + 4));
-		if (num != 0u)
+		uint first = (uint)(*(int*)((nint)_this + 4));
+		if (first != 0u)
 		{
-			AnsiString* ptr = (AnsiString*)*(int*)((nint)_this + 8);
-			AnsiString* ptr2 = (AnsiString*)num;
-			if (ptr2 != ptr)
+			AnsiString* last = (AnsiString*)*(int*)((nint)_this + 8);
+			AnsiString* current = (AnsiString*)first;
+			if (current != last)
 			{
 				do
 				{
-					ReleaseAnsiString(ptr2);
-					ptr2 = (AnsiString*)((nint)ptr2 + 4);
+					ReleaseAnsiString(current);
+					current = (AnsiString*)((nint)current + 4);
 				}
-				while (ptr2 != ptr);
+				while (current != last);
 			}
-			AnsiString* ptr3 = (AnsiString*)*(int*)((nint)_this + 4);
-			if (ptr3 != null)
+			AnsiString* storage = (AnsiString*)*(int*)((nint)_this + 4);
+			if (storage != null)
 			{
-				operator_delete(ptr3);
+				operator_delete(storage);
 			}
 		}
 		*(int*)((nint)_this + 4) = 0;
@@ -417,23 +396,23 @@ internal partial class Module1
 
 	internal unsafe static TETLib.Tag** MoveTagsForward(std.NativeTagList* _this, TETLib.Tag** _First, TETLib.Tag** _Last, TETLib.Tag** _Ptr)
 	{
-		uint num = (uint)((int)_Last - (int)_First >> 2);
-		int num2 = (int)num * 4;
-		nint result = num2 + (nint)_Ptr;
-		if (num > 0)
+		uint count = (uint)((int)_Last - (int)_First >> 2);
+		int byteCount = (int)count * 4;
+		nint result = byteCount + (nint)_Ptr;
+		if (count > 0)
 		{
-			memmove_s((void*)_Ptr, (uint)num2, (void*)_First, (uint)num2);
+			memmove_s((void*)_Ptr, (uint)byteCount, (void*)_First, (uint)byteCount);
 		}
 		return (TETLib.Tag**)result;
 	}
 
 	internal unsafe static TETLib.Tag** MoveTagsBackward(TETLib.Tag** _First, TETLib.Tag** _Last, TETLib.Tag** _Dest)
 	{
-		int num = (int)((int)_Last - (int)_First >> 2) * 4;
-		TETLib.Tag** ptr = (TETLib.Tag**)((nint)_Dest - num);
-		if (num / 4 > 0)
+		int byteCount = (int)((int)_Last - (int)_First >> 2) * 4;
+		TETLib.Tag** ptr = (TETLib.Tag**)((nint)_Dest - byteCount);
+		if (byteCount / 4 > 0)
 		{
-			memmove_s((void*)ptr, (uint)num, (void*)_First, (uint)num);
+			memmove_s((void*)ptr, (uint)byteCount, (void*)_First, (uint)byteCount);
 		}
 		return ptr;
 	}
@@ -468,18 +447,16 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void FreeWindowHandle(WindowHandleSlot* _Ptr)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)_Ptr);
+		handle.Free();
 		*(int*)_Ptr = 0;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void FreeLabelHandle(LabelHandleSlot* _Ptr)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)_Ptr);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)_Ptr);
+		handle.Free();
 		*(int*)_Ptr = 0;
 	}
 
@@ -511,9 +488,9 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool ReserveComboElements(std.ComboVector* _this, uint _Capacity)
 	{
-		int num = (*(int*)((nint)_this + 4) = 0);
-		*(int*)((nint)_this + 8) = num;
-		*(int*)((nint)_this + 12) = num;
+		*(int*)((nint)_this + 4) = 0;
+		*(int*)((nint)_this + 8) = 0;
+		*(int*)((nint)_this + 12) = 0;
 		if (_Capacity == 0u)
 		{
 			return false;
@@ -561,7 +538,7 @@ internal partial class Module1
 		return _Result;
 	}
 
-	internal unsafe static float* FillFloats(std.FloatAllocator* allocator, float* _Ptr, uint _Count, float* _Val)
+	internal unsafe static float* FillFloats(std.FloatVector* allocator, float* _Ptr, uint _Count, float* _Val)
 	{
 		uint num = _Count;
 		float* ptr = (float*)_Ptr;
@@ -578,25 +555,25 @@ internal partial class Module1
 		return (float*)((_Count * 4) + (nint)_Ptr);
 	}
 
-	internal unsafe static float* MoveFloatsForward(std.FloatAllocator* _this, float* _First, float* _Last, float* _Ptr)
+	internal unsafe static float* MoveFloatsForward(std.FloatVector* _this, float* _First, float* _Last, float* _Ptr)
 	{
-		uint num = (uint)((int)_Last - (int)_First >> 2);
-		int num2 = (int)num * 4;
-		nint result = num2 + (nint)_Ptr;
-		if (num > 0)
+		uint count = (uint)((int)_Last - (int)_First >> 2);
+		int byteCount = (int)count * 4;
+		nint result = byteCount + (nint)_Ptr;
+		if (count > 0)
 		{
-			memmove_s((void*)_Ptr, (uint)num2, (void*)_First, (uint)num2);
+			memmove_s((void*)_Ptr, (uint)byteCount, (void*)_First, (uint)byteCount);
 		}
 		return (float*)result;
 	}
 
 	internal unsafe static float* MoveFloatsBackward(float* _First, float* _Last, float* _Dest)
 	{
-		int num = (int)((int)_Last - (int)_First >> 2) * 4;
-		float* ptr = (float*)((nint)_Dest - num);
-		if (num / 4 > 0)
+		int byteCount = (int)((int)_Last - (int)_First >> 2) * 4;
+		float* ptr = (float*)((nint)_Dest - byteCount);
+		if (byteCount / 4 > 0)
 		{
-			memmove_s((void*)ptr, (uint)num, (void*)_First, (uint)num);
+			memmove_s((void*)ptr, (uint)byteCount, (void*)_First, (uint)byteCount);
 		}
 		return ptr;
 	}
@@ -689,10 +666,9 @@ internal partial class Module1
 		{
 			return false;
 		}
-		IntPtr intPtr = new IntPtr(*(int*)((nint)_this + 268));
-		GCHandle gCHandle = (GCHandle)intPtr;
-		KUIDBrowser kUIDBrowser = new KUIDBrowser();
-		gCHandle.Target = kUIDBrowser;
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)((nint)_this + 268));
+		KUIDBrowser browser = new KUIDBrowser();
+		handle.Target = browser;
 		return true;
 	}
 
@@ -703,23 +679,19 @@ internal partial class Module1
 
 	internal unsafe static void ShowKuidBrowser(GUIDataManager* _this)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)((nint)_this + 272));
-		GCHandle gCHandle = (GCHandle)intPtr;
-		GUIKUIDBrowser gUIKUIDBrowser = (GUIKUIDBrowser)gCHandle.Target;
-		IntPtr intPtr2 = new IntPtr(*(int*)((nint)_this + 268));
-		GCHandle gCHandle2 = (GCHandle)intPtr2;
-		((KUIDBrowser)gCHandle2.Target).m_filter.Text = gUIKUIDBrowser.m_label;
-		IntPtr intPtr3 = new IntPtr(*(int*)((nint)_this + 268));
-		GCHandle gCHandle3 = (GCHandle)intPtr3;
-		((KUIDBrowser)gCHandle3.Target).Show();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)((nint)_this + 272));
+		GUIKUIDBrowser asking = (GUIKUIDBrowser)handle.Target;
+		GCHandle browser = (GCHandle)new IntPtr(*(int*)((nint)_this + 268));
+		((KUIDBrowser)browser.Target).m_filter.Text = asking.m_label;
+		((KUIDBrowser)browser.Target).Show();
 	}
 
 	internal unsafe static void FreeGuiTagVector(std.GuiTagVector* vector)
 	{
-		uint num = (uint)(*(int*)((nint)vector + 4));
-		if (num != 0u)
+		uint first = (uint)(*(int*)((nint)vector + 4));
+		if (first != 0u)
 		{
-			operator_delete((void*)num);
+			operator_delete((void*)first);
 		}
 		*(int*)((nint)vector + 4) = 0;
 		*(int*)((nint)vector + 8) = 0;

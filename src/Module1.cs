@@ -36,7 +36,7 @@ internal partial class Module1
 		return (TET.GUITag*)*(int*)slot;
 	}
 
-	internal static unsafe void ReleaseBuffer(std.FloatAllocator* buffer)
+	internal static unsafe void ReleaseBuffer(std.FloatVector* buffer)
 	{
 		uint first = (uint)*(int*)((nint)buffer + 4);
 		if (first != 0U)
@@ -48,7 +48,7 @@ internal partial class Module1
 		*(int*)((nint)buffer + 12) = default;
 	}
 
-	internal static unsafe uint GetBufferCount(std.FloatAllocator* buffer)
+	internal static unsafe uint GetBufferCount(std.FloatVector* buffer)
 	{
 		uint first = (uint)*(int*)((nint)buffer + 4);
 		int count;

@@ -90,7 +90,7 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ContainerVector { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ComboVector { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct GuiTagVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct FloatAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct FloatVector { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct NativeSubPossibilityList { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct StringVector { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct TextBoxVector { }
