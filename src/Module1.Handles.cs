@@ -291,7 +291,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsContainerLess(std.ContainerLessComparer* comparer, Container** _Left, Container** _Right)
 	{
-		return (byte)((uint)(*(int*)_Left) < (uint)(*(int*)_Right) ? 1u : 0u) != 0;
+		return (uint)(*(int*)_Left) < (uint)(*(int*)_Right);
 	}
 
 	internal unsafe static TETLib.Tag** FillTagPointers(std.NativeTagList* list, TETLib.Tag** _Ptr, uint _Count, TETLib.Tag** _Val)
@@ -380,7 +380,7 @@ internal partial class Module1
 		{
 			_invalid_parameter_noinfo();
 		}
-		return (byte)((*(int*)((nint)left + 4) == *(int*)((nint)right + 4)) ? 1u : 0u) == 0;
+		return *(int*)((nint)left + 4) != *(int*)((nint)right + 4);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -391,7 +391,7 @@ internal partial class Module1
 		{
 			_invalid_parameter_noinfo();
 		}
-		return (byte)((*(int*)((nint)left + 4) == *(int*)((nint)right + 4)) ? 1u : 0u) == 0;
+		return *(int*)((nint)left + 4) != *(int*)((nint)right + 4);
 	}
 
 	internal unsafe static TETLib.Tag** MoveTagsForward(std.NativeTagList* _this, TETLib.Tag** _First, TETLib.Tag** _Last, TETLib.Tag** _Ptr)

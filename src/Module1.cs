@@ -171,7 +171,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool PStringEquals(Jet.PString* value, Jet.PString* otherString)
 	{
-		return (sbyte)(*(int*)value == *(int*)otherString ? 1u : 0u) != 0;
+		return *(int*)value == *(int*)otherString;
 	}
 
 	internal static unsafe Jet.PString* AssignPString(Jet.PString* target, sbyte* newString)
